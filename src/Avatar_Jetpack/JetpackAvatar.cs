@@ -1,0 +1,9 @@
+namespace Avatar_Jetpack
+{
+    /// <summary>
+    /// An empty class with no members.
+    /// </summary>
+    class JetpackAvatar
+    {
+    }
+}
