@@ -1255,7 +1255,7 @@ namespace AvatarHotDog
                 if (GameOver || Spawning || GS.IsButtonDown(Buttons.LeftShoulder) || GS.IsButtonDown(Buttons.RightShoulder))
                 {
 
-                    Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                    Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     if (GameOver)
                     {
                         DrawGameOver(Sprite);

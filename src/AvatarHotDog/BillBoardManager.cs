@@ -235,14 +235,14 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                 }
 
                 // The buffer is sized exactly to the vertices, e.g. 60 trees give 360 vertices.
-                // Draw code derives the triangle count back from SizeInBytes, so no spare space
+                // Draw code derives the triangle count back from VertexCount, so no spare space
                 // may be added.
-                buffer = new VertexBuffer(Game1.graphics.GraphicsDevice,
-                    (billboardVertices.Length) * VertexPositionTexture.SizeInBytes,
+                buffer = new VertexBuffer(Game1.graphics.GraphicsDevice, typeof(VertexPositionTexture),
+                    billboardVertices.Length,
                     BufferUsage.None);
                 buffer.SetData(billboardVertices);
 
-                declaration = new VertexDeclaration(Game1.graphics.GraphicsDevice, VertexPositionTexture.VertexElements);
+                declaration = VertexPositionTexture.VertexDeclaration;
             }
         }
 
@@ -352,10 +352,7 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
         /// </summary>
         private void SetRenderStates()
         {
-            Game1.graphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
-            // 200 of 255. Texels at or above it count as solid in the two-pass draws.
-            Game1.graphics.GraphicsDevice.RenderState.ReferenceAlpha = 200;
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
         }
 
         /// <summary>
@@ -364,35 +361,25 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
         /// </summary>
         private void ResetRenderState()
         {
-            Game1.graphics.GraphicsDevice.RenderState.AlphaFunction = CompareFunction.Always;
-            Game1.graphics.GraphicsDevice.RenderState.ReferenceAlpha = 0;
-            Game1.graphics.GraphicsDevice.RenderState.SourceBlend = Blend.One;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
 
-            Game1.graphics.GraphicsDevice.RenderState.DepthBufferWriteEnable = true;
-            Game1.graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
+            Game1.graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
         }
         private void SetBuffersAndDraw(ref VertexBuffer buffer, ref VertexDeclaration declaration)
         {
             if (buffer != null)
             {
-                bbEffect.Begin();
-
-                bbEffect.CurrentTechnique.Passes[0].Begin();
+                bbEffect.CurrentTechnique.Passes[0].Apply();
 
 
-                Game1.graphics.GraphicsDevice.Vertices[0].SetSource(buffer, 0,
-                    VertexPositionTexture.SizeInBytes);
-                Game1.graphics.GraphicsDevice.VertexDeclaration = declaration;
+                Game1.graphics.GraphicsDevice.SetVertexBuffer(buffer);
 
 
 
                 // Six vertices per quad, so the vertex count divided by 3 is the triangle count,
                 // e.g. 360 vertices give 120 triangles.
                 Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList,
-                    0, (buffer.SizeInBytes / VertexPositionTexture.SizeInBytes) / 3);
-
-                bbEffect.CurrentTechnique.Passes[0].End();
-                bbEffect.End();
+                    0, buffer.VertexCount / 3);
             }
         }
     #endregion
@@ -401,9 +388,7 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
 
         private void DrawGrassBillboards(ref int xPos, ref int yPos)
         {
-            bbEffect.Begin();
-
-            bbEffect.CurrentTechnique.Passes[0].Begin();
+            bbEffect.CurrentTechnique.Passes[0].Apply();
 
             // Covers cells xPos-2 through xPos+1, and likewise in Z, for at most 4×4 cells,
             // clamped at 0.
@@ -412,25 +397,12 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                 {
                     if (grassVertexBuffer[x, z] != null)
                     {
-                        Game1.graphics.GraphicsDevice.Vertices[0].SetSource(grassVertexBuffer[x, z], 0,
-                            VertexPositionTexture.SizeInBytes);
-                        Game1.graphics.GraphicsDevice.VertexDeclaration = grassVertexDeclaration[x, z];
+                        Game1.graphics.GraphicsDevice.SetVertexBuffer(grassVertexBuffer[x, z]);
 
-
-                        // Solid texels are drawn first and the rest with the inverse test, both
-                        // against the ReferenceAlpha already set. AlphaFunction is left at Less
-                        // afterwards.
-                        Game1.graphics.GraphicsDevice.RenderState.AlphaFunction = CompareFunction.GreaterEqual;
                         Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList,
-                            0, (grassVertexBuffer[x, z].SizeInBytes / VertexPositionTexture.SizeInBytes) / 3);
-                        Game1.graphics.GraphicsDevice.RenderState.AlphaFunction = CompareFunction.Less;
-                        Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList,
-                            0, (grassVertexBuffer[x, z].SizeInBytes / VertexPositionTexture.SizeInBytes) / 3);
+                            0, grassVertexBuffer[x, z].VertexCount / 3);
                     }
                 }
-
-            bbEffect.CurrentTechnique.Passes[0].End();
-            bbEffect.End();
         }
         #endregion
     }

@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
-using Avatar_Jetpack.Game1;
+using static Avatar_Jetpack.Game1;
 using Microsoft.Xna.Framework.Input;
 using Avatar_Jetpack;
 

@@ -160,8 +160,8 @@ namespace AvatarHotDog
 
             }
         }
-        Color SelectedColor = new Microsoft.Xna.Framework.Graphics.Color(55, 183, 211);
-        Color UnselectedColor = new Microsoft.Xna.Framework.Graphics.Color(250, 247, 200);
+        Color SelectedColor = new Microsoft.Xna.Framework.Color(55, 183, 211);
+        Color UnselectedColor = new Microsoft.Xna.Framework.Color(250, 247, 200);
         /// <summary>
         /// The lists are drawn twice, in black and then in colour, with the first pass 1 pixel down
         /// and right as a drop shadow. At most ten global rows are drawn, then the first local row
@@ -182,8 +182,8 @@ namespace AvatarHotDog
                     string value = GlobalScores[index].Score.ToString();
 
 
-                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, (index + 1).ToString() + ") " + GlobalScores[index].Gamer, new Vector2(x, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Graphics.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
-                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, value, new Vector2(x + 600, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Graphics.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
+                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, (index + 1).ToString() + ") " + GlobalScores[index].Gamer, new Vector2(x, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
+                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, value, new Vector2(x + 600, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
 
                 }
 
@@ -192,8 +192,8 @@ namespace AvatarHotDog
                 {
                     string value = LocalScores[index].Score.ToString();
 
-                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, LocalScores[index].Gamer, new Vector2(x, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Graphics.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
-                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, value, new Vector2(x + 600, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Graphics.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
+                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, LocalScores[index].Gamer, new Vector2(x, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
+                    Avatar_Jetpack.Game1.spriteBatch.DrawString(Avatar_Jetpack.GlobalModelLibrary.Font, value, new Vector2(x + 600, y + (int)(index * dy)) + OffsetPos, Microsoft.Xna.Framework.Color.Black, 0, Vector2.Zero, scale, SpriteEffects.None, 0.0f);
 
                 }
 

@@ -67,16 +67,16 @@ namespace Avatar_Jetpack
             GameSky.Draw(gameTime, cam);
             // Alpha blending is switched off before the opaque passes because the sky and weapon
             // draws may leave it on.
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
             MainGame.weaponManager.Draw(cam);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
             modelManager.Draw(cam);
             carManager.Draw(cam);
             powerUpManager.Draw(cam);
             wooshManager.DrawWooshes(cam);
             // Blending is enabled only for the last model pass so transparent parts draw over the
             // opaque scene.
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
             modelManager.DrawLast(cam);
             
 

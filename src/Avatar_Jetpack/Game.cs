@@ -212,7 +212,7 @@ namespace Avatar_Jetpack
         {
             DrawWorld(gameTime);
 
-            Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The black overlay fades in step with OverlayColor.A, hiding each camera cut.
             Sprite.Draw(BlackScreen, Vector2.Zero, OverlayColor);

@@ -45,7 +45,7 @@ namespace Avatar_Jetpack
             graphics = new GraphicsDeviceManager(this);
             // Requests a stencil-capable depth buffer and shader model 3.0 at 1280x720.
             graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
-            graphics.MinimumPixelShaderProfile = ShaderProfile.PS_3_0;
+            graphics.GraphicsProfile = GraphicsProfile.HiDef;
             graphics.PreferredBackBufferHeight = 720;
             graphics.PreferredBackBufferWidth = 1280;
             // A separate content manager so the worker thread in LoadEverything loads assets
@@ -136,6 +136,11 @@ namespace Avatar_Jetpack
         {
 
             GraphicsDevice.Clear(Color.CornflowerBlue);
+            // SpriteBatch leaves its own states set; the 3D drawing expects these back.
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.RasterizerState = RasterizerState.CullNone;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             try
             {
                 if (GameScreenStack.Count > 0)

@@ -183,7 +183,7 @@ namespace Avatar_Jetpack
         /// </summary>
         public override void Draw(GameTime gameTime, ref SpriteBatch Sprite)
         {
-            Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Sprite.Draw(IntroScreenImage, Vector2.Zero, Color.White);
             // The else branch shifts left by 10 pixels per character at half scale. For example,
             // 15 characters start at x 490.

@@ -95,14 +95,14 @@ namespace Avatar_Jetpack
             GameSky.Draw(gameTime, cam);
             // Terrain and models draw opaque; blending is switched on only for the ocean, which
             // draws last so it is layered over what lies beneath.
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
             GameTerrain.Draw(cam);
             MainGame.weaponManager.Draw(cam);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
             modelManager.Draw(cam);
             powerUpManager.Draw(cam);
             wooshManager.DrawWooshes(cam);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
             GameOcean.Draw(gameTime, cam);
         }
 

@@ -70,18 +70,16 @@ namespace Avatar_Jetpack
             waterHeight = waterMatrix.Translation.Y;
 
             SetUpWaterVertices();
-            waterVertexDeclaration = new VertexDeclaration(Game1.graphics.GraphicsDevice, VertexPositionTexture.VertexElements);
+            waterVertexDeclaration = VertexPositionTexture.VertexDeclaration;
             refractionRenderTraget = new RenderTarget2D(Game1.graphics.GraphicsDevice,
                 Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
-                Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, 1,
-                Game1.graphics.GraphicsDevice.DisplayMode.Format, Game1.graphics.GraphicsDevice.DepthStencilBuffer.MultiSampleType,
-                Game1.graphics.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false,
+                SurfaceFormat.Color, DepthFormat.Depth24);
 
             reflectionRenderTarget = new RenderTarget2D(Game1.graphics.GraphicsDevice,
                 Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
-                Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, 1,
-                Game1.graphics.GraphicsDevice.DisplayMode.Format, Game1.graphics.GraphicsDevice.DepthStencilBuffer.MultiSampleType,
-                Game1.graphics.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                Game1.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false,
+                SurfaceFormat.Color, DepthFormat.Depth24);
 
             ReflectionCam = new AvatarCamera();
             ReflectionCam.Initilize(Game1.graphics.GraphicsDevice);
@@ -134,56 +132,44 @@ namespace Avatar_Jetpack
         private void DrawRefractionMap(GameTime gameTime, ref AvatarCamera Cam)
         {
             // The first plane keeps y at or below waterHeight + 3. The flipped second plane keeps
-            // y at or above waterHeight - 1, so only terrain in that band is drawn.
+            // y at or above waterHeight - 1. XNA 4.0 has no device clip planes, so neither is applied.
             refractionPlane = CreatePlane(waterHeight + 3, new Vector3(0, -1, 0), false, Cam);
             refractionPlan2 = CreatePlane(waterHeight - 1, new Vector3(0, -1, 0), true, Cam);
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].Plane = refractionPlane;
-            Game1.graphics.GraphicsDevice.ClipPlanes[1].Plane = refractionPlan2;
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].IsEnabled = true;
-            Game1.graphics.GraphicsDevice.ClipPlanes[1].IsEnabled = true;
 
-            Game1.graphics.GraphicsDevice.SetRenderTarget(0, refractionRenderTraget);
+            Game1.graphics.GraphicsDevice.SetRenderTarget(refractionRenderTraget);
             Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.Target |
                                                 ClearOptions.DepthBuffer, new Color(0.067f, 0.194f, 0.213f), 1.0f, 0);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
             // Max keeps, per channel, the larger of the terrain colour and the cleared colour.
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendOperation = BlendFunction.Max;
+            Game1.graphics.GraphicsDevice.BlendState = new BlendState { ColorBlendFunction = BlendFunction.Max, AlphaBlendFunction = BlendFunction.Max };
             MainGame.ActiveMap.GameTerrain.Draw(Cam);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
 
-            // Both planes are turned off again here, or every later draw would be clipped too.
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].IsEnabled = false;
-            Game1.graphics.GraphicsDevice.ClipPlanes[1].IsEnabled = false;
-            Game1.graphics.GraphicsDevice.SetRenderTarget(0, null);
+            Game1.graphics.GraphicsDevice.SetRenderTarget(null);
             // Read only after the target is detached from the device.
-            refractionMap = refractionRenderTraget.GetTexture();
+            refractionMap = refractionRenderTraget;
         }
 
         private void DrawReflectionMap(GameTime gameTime, ref AvatarCamera Cam)
         {
             //Same for reflection map
             Plane reflectionPlane = CreatePlane(waterHeight - 0.5f, new Vector3(0, -1, 0), true, Cam);
-            // A flipped plane at waterHeight - 0.5 keeps only what lies at or above that height;
-            // only the sky is drawn into this map.
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].Plane = reflectionPlane;
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].IsEnabled = true;
+            // A flipped plane at waterHeight - 0.5 would keep what lies at or above that height; XNA
+            // 4.0 has no device clip planes to apply it. Only the sky is drawn into this map.
 
             //Set the foll and reflection map as render targets
             //We set the texture 2d as the render target in order to modify it later
             //The depth variable is set for the depth effect it gives
-            Game1.graphics.GraphicsDevice.SetRenderTarget(0, reflectionRenderTarget);
+            Game1.graphics.GraphicsDevice.SetRenderTarget(reflectionRenderTarget);
 
             //We can call clear when we want to
             Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.Target |
                                                 ClearOptions.DepthBuffer, Color.White, 1.0f, 0);
 
             MainGame.ActiveMap.GameSky.Draw(gameTime, Cam);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
 
-            Game1.graphics.GraphicsDevice.ClipPlanes[0].IsEnabled = false;
-
-            Game1.graphics.GraphicsDevice.SetRenderTarget(0, null);
-            ReflectionMap = reflectionRenderTarget.GetTexture();
+            Game1.graphics.GraphicsDevice.SetRenderTarget(null);
+            ReflectionMap = reflectionRenderTarget;
         }
 
         /// <summary>
@@ -241,7 +227,7 @@ namespace Avatar_Jetpack
             waterVertices[4] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, 0), new Vector2(1, 0));
 
             // 6 vertices × 20 bytes each = 120 bytes.
-            waterVertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice, waterVertices.Length * VertexPositionTexture.SizeInBytes, BufferUsage.WriteOnly);
+            waterVertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice, typeof(VertexPositionTexture), waterVertices.Length, BufferUsage.WriteOnly);
 
             waterVertexBuffer.SetData(waterVertices);
         }
@@ -267,27 +253,22 @@ namespace Avatar_Jetpack
         private void DrawWater(float time, AvatarCamera cam, AvatarCamera ReflectCam)
         {
             // Alpha blending stays enabled after this method returns, so later draws inherit it.
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
 
             WaterEffect.Parameters["xFrustrum"].SetValue(cam.Frustum.Matrix);
             WaterEffect.Parameters["xReflectionFrustrum"].SetValue(ReflectCam.Frustum.Matrix);
             WaterEffect.Parameters["xCamPos"].SetValue(cam.Position);
             WaterEffect.Parameters["xTime"].SetValue(time * 0.5f);
 
-            WaterEffect.Begin();
             foreach (EffectPass pass in WaterEffect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 //set up to draw quad
-                Game1.graphics.GraphicsDevice.Vertices[0].SetSource(waterVertexBuffer, 0, VertexPositionTexture.SizeInBytes);
-                Game1.graphics.GraphicsDevice.VertexDeclaration = waterVertexDeclaration;
-                // The vertex count comes back from the buffer size, 120 / 20 = 6, which gives 2
-                // triangles.
-                int weverTimestwo = waterVertexBuffer.SizeInBytes / VertexPositionTexture.SizeInBytes;
+                Game1.graphics.GraphicsDevice.SetVertexBuffer(waterVertexBuffer);
+                // The buffer holds 6 vertices, which gives 2 triangles.
+                int weverTimestwo = waterVertexBuffer.VertexCount;
                 Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, weverTimestwo / 3);
-                pass.End();
             }
-            WaterEffect.End();
         }
         #endregion
 

@@ -205,7 +205,7 @@ namespace Avatar_Jetpack
         {
             // Every view is drawn from the first player's camera.
             ActiveMap.DrawGame(gameTime, ActiveGame.Players[0].Camera);
-            Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+            Game1.graphics.GraphicsDevice.BlendState = BlendState.Opaque;
 
             if (Game1.GameHelper.Practice)
             {
@@ -221,7 +221,7 @@ namespace Avatar_Jetpack
             // behind them.
             particleManager.Draw(ActiveGame.Players[0].Camera, gameTime);
             ActiveMap.DrawClouds(gameTime, ActiveGame.Players[0].Camera);
-            Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Game1.SpriteEffects.Draw(ref Sprite);
             
             for (int I = 0; I < ActiveGame.Players.Count; I++)
@@ -252,7 +252,7 @@ namespace Avatar_Jetpack
                 //hide the menu when in a practice game
                 if (!(Game1.GameHelper.Practice && networkManager.PracticeGameActive))
                 {
-                    Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                    Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     networkManager.DrawMenuBackground(Sprite);
 
                     // Display all message strings

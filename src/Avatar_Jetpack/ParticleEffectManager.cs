@@ -72,7 +72,7 @@ namespace Avatar_Jetpack
 
             // Render states are set once through one system and shared by all five draws that
             // follow, then reset once at the end.
-            JetPackParticles.SetParticleRenderStates(Game1.graphics.GraphicsDevice.RenderState);
+            JetPackParticles.SetParticleRenderStates(Game1.graphics.GraphicsDevice);
             // Draw order between systems decides how overlapping transparent particles blend.
             VortexParticles.Draw(gameTime);
             JetPackParticles.Draw(gameTime);

@@ -35,7 +35,7 @@ namespace Avatar_Jetpack
          
             // Cloned so that setting parameters on this copy leaves other users of the loaded
             // effect unchanged.
-            shader = Content.Load<Effect>("SkyBox/skybox").Clone(Game1.graphics.GraphicsDevice);
+            shader = Content.Load<Effect>("SkyBox/skybox").Clone();
             // Map type 3 uses the space texture, and every other value uses the sky texture.
             if (MapType == 3)
             {

@@ -406,7 +406,7 @@ namespace Avatar_Jetpack
                     {
                         // Animation states above Running wait 38 calls between steps, the others
                         // 20.
-                        if (Play.CurrentAnimation > AvatarPlayer.AimationState.Running)
+                        if (Play.CurrentAnimation > AvatarPlayer.AimationState.RunBackward)
                         {
 
                             NextStepCount = 38;

@@ -40,7 +40,7 @@ namespace Avatar_Jetpack
         {
             // Cloned so the parameters set here and in Draw stay on this terrain's copy and leave
             // the caller's Effect E unchanged.
-            effect = E.Clone(Game1.graphics.GraphicsDevice);
+            effect = E.Clone();
             //Load textures
             rockTexture = Content.Load<Texture2D>("Terrain/rock");
             Texture2D temp;
@@ -108,8 +108,7 @@ namespace Avatar_Jetpack
             // also be filled before the copy, because the vertex buffer is write-only.
             vertices = CalculateNormals(vertices, indices);
             CopyToTerrainBuffers(vertices, indices);
-            terrainVertexDeclaration = new VertexDeclaration(Game1.graphics.GraphicsDevice,
-                                                             VertexMultitextured.VertexElements);
+            terrainVertexDeclaration = terrainVertexBuffer.VertexDeclaration;
 
             //Set the render state
             effect.CurrentTechnique = effect.Techniques["MultiTextured"];
@@ -126,11 +125,10 @@ namespace Avatar_Jetpack
             effect.Parameters["xWorld"].SetValue(World);
 
             //Setup once
-            noVertices = terrainVertexBuffer.SizeInBytes /
-               VertexMultitextured.SizeInBytes;
+            noVertices = terrainVertexBuffer.VertexCount;
             // Counts come from buffer sizes. A 128x128 map gives 16384 vertices and 127*127*2 =
             // 32258 triangles.
-            noTriangles = terrainIndexBuffer.SizeInBytes / sizeof(int) /
+            noTriangles = terrainIndexBuffer.IndexCount /
               3;
         }
 
@@ -142,29 +140,21 @@ namespace Avatar_Jetpack
         {
             // Culling is switched on only for the terrain and reset to None afterwards, so later
             // drawing is not culled.
-            Game1.graphics.GraphicsDevice.RenderState.CullMode = CullMode.CullClockwiseFace;
+            Game1.graphics.GraphicsDevice.RasterizerState = RasterizerState.CullClockwise;
             
             effect.Parameters["xCamPos"].SetValue(Camera.Position);
             effect.Parameters["xFrustum"].SetValue(Camera.Frustum.Matrix);
 
-            effect.Begin();
-
             foreach (EffectPass P in effect.CurrentTechnique.Passes)
             {
-                P.Begin();
-                Game1.graphics.GraphicsDevice.Vertices[0].SetSource(terrainVertexBuffer, 0,
-                                  VertexMultitextured.SizeInBytes);
+                P.Apply();
+                Game1.graphics.GraphicsDevice.SetVertexBuffer(terrainVertexBuffer);
 
                 Game1.graphics.GraphicsDevice.Indices = terrainIndexBuffer;
-                Game1.graphics.GraphicsDevice.VertexDeclaration = terrainVertexDeclaration;
                 Game1.graphics.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList,
-                                       0, 0, noVertices, 0, noTriangles);
-
-                P.End();
+                                       0, 0, noTriangles);
             }
-
-            effect.End();
-            Game1.graphics.GraphicsDevice.RenderState.CullMode = CullMode.None;
+            Game1.graphics.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
         }
 
@@ -174,28 +164,20 @@ namespace Avatar_Jetpack
         /// <param name="Frustum">World * Camera.View * Camera.Projection</param>
         public void Draw(Matrix Frustum)
         {
-            Game1.graphics.GraphicsDevice.RenderState.CullMode = CullMode.CullClockwiseFace;
+            Game1.graphics.GraphicsDevice.RasterizerState = RasterizerState.CullClockwise;
             effect.Parameters["xFrustum"].SetValue(Frustum);
-
-            effect.Begin();
 
             foreach (EffectPass P in effect.CurrentTechnique.Passes)
             {
                 
-                P.Begin();
-                Game1.graphics.GraphicsDevice.Vertices[0].SetSource(terrainVertexBuffer, 0,
-                                  VertexMultitextured.SizeInBytes);
+                P.Apply();
+                Game1.graphics.GraphicsDevice.SetVertexBuffer(terrainVertexBuffer);
 
                 Game1.graphics.GraphicsDevice.Indices = terrainIndexBuffer;
-                Game1.graphics.GraphicsDevice.VertexDeclaration = terrainVertexDeclaration;
                 Game1.graphics.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList,
-                                       0, 0, noVertices, 0, noTriangles);
-
-                P.End();
+                                       0, 0, noTriangles);
             }
-
-            effect.End();
-            Game1.graphics.GraphicsDevice.RenderState.CullMode = CullMode.None;
+            Game1.graphics.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
         }
 
@@ -443,13 +425,13 @@ namespace Avatar_Jetpack
                          int[] indices)
         {
             terrainVertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice,
-                         vertices.Length * VertexMultitextured.SizeInBytes,
+                         new VertexDeclaration(VertexMultitextured.VertexElements), vertices.Length,
                          BufferUsage.WriteOnly);
             terrainVertexBuffer.SetData(vertices);
             // 32-bit indices allow vertex counts above the 65535 that 16-bit indices could
             // address.
             terrainIndexBuffer = new IndexBuffer(Game1.graphics.GraphicsDevice,
-                         typeof(int), indices.Length,
+                         IndexElementSize.ThirtyTwoBits, indices.Length,
                          BufferUsage.WriteOnly);
             terrainIndexBuffer.SetData(indices);
         }
@@ -472,16 +454,16 @@ namespace Avatar_Jetpack
             public static int SizeInBytes = 14 * 4;
             public static VertexElement[] VertexElements = new VertexElement[]
       {
-				new VertexElement(0, 0, VertexElementFormat.Vector3,
-							VertexElementMethod.Default, VertexElementUsage.Position, 0),
-				new VertexElement(0, sizeof(float) * 3,
-							VertexElementFormat.Vector3, VertexElementMethod.Default,
+				new VertexElement(0, VertexElementFormat.Vector3,
+							VertexElementUsage.Position, 0),
+				new VertexElement(sizeof(float) * 3,
+							VertexElementFormat.Vector3,
 								VertexElementUsage.Normal, 0),
-				new VertexElement(0, sizeof(float) * 6,
-							VertexElementFormat.Vector4,VertexElementMethod.Default,
+				new VertexElement(sizeof(float) * 6,
+							VertexElementFormat.Vector4,
 								VertexElementUsage.TextureCoordinate, 0),
-				new VertexElement(0, sizeof(float) * 10,
-							VertexElementFormat.Vector4,VertexElementMethod.Default,
+				new VertexElement(sizeof(float) * 10,
+							VertexElementFormat.Vector4,
 								VertexElementUsage.TextureCoordinate, 1)
        };
         }

@@ -78,11 +78,8 @@ namespace Avatar_Jetpack
 
             if (TreeWorlds != null)
             {
-                // The first pass draws texels with alpha of 200 or more with depth writes on, so
-                // the blended pass depth-tests against them.
-                Game1.graphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
-                Game1.graphics.GraphicsDevice.RenderState.ReferenceAlpha = 200;
-                Game1.graphics.GraphicsDevice.RenderState.AlphaFunction = Microsoft.Xna.Framework.Graphics.CompareFunction.GreaterEqual;
+                // The first pass draws with depth writes on, so the blended pass depth-tests
+                // against it.
                 TreeModel.DrawInstances(TreeWorlds, Camera.View, Camera.Projection);
 
                     if (DrawBillboards)
@@ -98,25 +95,18 @@ namespace Avatar_Jetpack
                         }
                     }
 
-                // The second pass draws only texels below 200, blended over the first with depth
-                // writes off so soft leaf edges don't hide each other.
-                Game1.graphics.GraphicsDevice.RenderState.DepthBufferWriteEnable = false;
-                Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-                Game1.graphics.GraphicsDevice.RenderState.SourceBlend = Microsoft.Xna.Framework.Graphics.Blend.SourceAlpha;
-                Game1.graphics.GraphicsDevice.RenderState.DestinationBlend = Microsoft.Xna.Framework.Graphics.Blend.InverseSourceAlpha;
-                Game1.graphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
-                Game1.graphics.GraphicsDevice.RenderState.AlphaFunction = Microsoft.Xna.Framework.Graphics.CompareFunction.Less;
-                Game1.graphics.GraphicsDevice.RenderState.ReferenceAlpha = 200;
+                // The second pass draws blended over the first with depth writes off so soft leaf
+                // edges don't hide each other.
+                Game1.graphics.GraphicsDevice.DepthStencilState = Microsoft.Xna.Framework.Graphics.DepthStencilState.DepthRead;
+                Game1.graphics.GraphicsDevice.BlendState = Microsoft.Xna.Framework.Graphics.BlendState.NonPremultiplied;
                 TreeModel.DrawInstances(TreeWorlds, Camera.View, Camera.Projection);
                 if (DrawBillboards)
                 {
                     MainGame.ActiveMap.billboardManager.DrawBillBoardPass();
                 }
-                // Restores the blend, depth and alpha test switches. AlphaFunction, SourceBlend
-                // and ReferenceAlpha stay as set here.
-                Game1.graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-                Game1.graphics.GraphicsDevice.RenderState.DepthBufferWriteEnable = true;
-                Game1.graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
+                // Restores the blend and depth states.
+                Game1.graphics.GraphicsDevice.BlendState = Microsoft.Xna.Framework.Graphics.BlendState.Opaque;
+                Game1.graphics.GraphicsDevice.DepthStencilState = Microsoft.Xna.Framework.Graphics.DepthStencilState.Default;
             }
         }
     }

@@ -46,7 +46,7 @@ namespace Avatar_Jetpack
         {
             // Game1.graphics must already have a device when this runs, since the effect is made
             // on it here.
-            effect = new BasicEffect(Game1.graphics.GraphicsDevice, null);
+            effect = new BasicEffect(Game1.graphics.GraphicsDevice);
             GenerateGrids();
         }
 
@@ -288,18 +288,12 @@ namespace Avatar_Jetpack
             effect.View = Camera.View;
             effect.Projection = Camera.Projection;
             effect.VertexColorEnabled = true;
-            effect.Begin();
             foreach(EffectPass pass in effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                // A new declaration is made on every pass of every frame.
-                Game1.graphics.GraphicsDevice.VertexDeclaration = new VertexDeclaration(Game1.graphics.GraphicsDevice, VertexPositionColor.VertexElements);
+                pass.Apply();
                 // Half the vertex count, because LineList takes two vertices per line.
                 Game1.graphics.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineList, cubeLineVertices, 0, cubeLineVertices.Length / 2);
-                pass.End();
             }
-            
-            effect.End();
         }
 
     }

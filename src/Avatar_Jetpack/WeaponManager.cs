@@ -248,7 +248,7 @@ namespace Avatar_Jetpack
                     }
                 }
 
-                MainGame.ActiveGame.Map.wooshManager.CheckCollsion(Rockets[i]);
+                MainGame.ActiveMap.wooshManager.CheckCollsion(Rockets[i]);
 
                 //Rocket to Rocket
                     for (int x = i; x < Rockets.Count; x++)
@@ -267,7 +267,7 @@ namespace Avatar_Jetpack
                     }
 
                 //Rocket to Water Collision
-                if (Rockets[i].Position.Y < MainGame.ActiveGame.Map.GameTerrain.GetAccurateHeight(ref Rockets[i].Position))
+                if (Rockets[i].Position.Y < MainGame.ActiveMap.GameTerrain.GetAccurateHeight(ref Rockets[i].Position))
                 {
                     // A hit below height 4 is treated as water and gets the rock explosion effect.
                     // Any other hit below the terrain gets the normal one.
@@ -285,7 +285,7 @@ namespace Avatar_Jetpack
                 //Rocket to Wall Collision
                 if (Rockets[i].LifeTime < 195)
                 {
-                    if (MainGame.ActiveGame.Map.modelManager.CheckCollision(ref Rockets[i].Bounds))
+                    if (MainGame.ActiveMap.modelManager.CheckCollision(ref Rockets[i].Bounds))
                     {
                         Game1.SpriteEffects.AddExplosion(Rockets[i].Position - Rockets[i].Direction);
                         Rockets[i].LifeTime = -1;

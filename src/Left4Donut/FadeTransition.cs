@@ -94,9 +94,9 @@ namespace Left4Donut
         {
             if (TransitionActive)
             {
-                // SaveState restores device states after the sprite batch so the 3D drawing that
-                // follows is unchanged.
-                sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                // Game1.Draw resets the device states the sprite batch changes before the next 3D
+                // drawing.
+                sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 sprite.Draw(TransitionTexture, Vector2.Zero, color);
                 sprite.End();
             }

@@ -24,28 +24,30 @@ namespace Particle3DSample
         // The time (in seconds) at which this particle was created.
         public float Time;
 
+        // Which corner of the particle's quad this vertex is, each coordinate -1 or 1.
+        public Vector2 Corner;
+
         // Describe the layout of this vertex structure.
         public static readonly VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3,
-                                    VertexElementMethod.Default,
+            new VertexElement(0, VertexElementFormat.Vector3,
                                     VertexElementUsage.Position, 0),
 
-            new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Vector3,
-                                    VertexElementMethod.Default,
+            new VertexElement(sizeof(float) * 3, VertexElementFormat.Vector3,
                                     VertexElementUsage.Normal, 0),
 
-            new VertexElement(0, sizeof(float) * 6, VertexElementFormat.Color,
-                                    VertexElementMethod.Default,
+            new VertexElement(sizeof(float) * 6, VertexElementFormat.Color,
                                     VertexElementUsage.Color, 0),
 
-            new VertexElement(0, sizeof(float) * 7, VertexElementFormat.Single,
-                                    VertexElementMethod.Default,
-                                    VertexElementUsage.TextureCoordinate, 0)
+            new VertexElement(sizeof(float) * 7, VertexElementFormat.Single,
+                                    VertexElementUsage.TextureCoordinate, 0),
+
+            new VertexElement(sizeof(float) * 8, VertexElementFormat.Vector2,
+                                    VertexElementUsage.TextureCoordinate, 1)
         };
 
 
         // Describe the size of this vertex structure.
-        public const int SizeInBytes = sizeof(float) * 8;
+        public const int SizeInBytes = sizeof(float) * 10;
     }
 }

@@ -26,7 +26,7 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
 
         public override void Draw(GameTime gameTime, ref SpriteBatch Sprite)
         {
-            Sprite.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Sprite.End();
         }
