@@ -6,6 +6,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Avatar_Jetpack;
+using Avatar_Jetpack.GameScreens.MenuScreens;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -202,6 +203,32 @@ namespace Avatar_Jetpack.Tests
                 float value = MathHelper.Clamp(axes[i], -1, 1);
                 SDL_JoystickSetVirtualAxis(joystick, i, (short)(value < 0 ? value * 32768 : value * 32767));
             }
+        }
+
+        /// <summary>
+        /// Presses and releases a button of player one's pad, a frame each.
+        /// </summary>
+        public void Press(Buttons button)
+        {
+            Pad(button);
+            Frame();
+            Pad();
+            Frame();
+        }
+
+        /// <summary>
+        /// Moves the main menu's selection down to entry with the pad and chooses it with A.
+        /// </summary>
+        public void Choose(MenuScreenOptionManger.GenericOptions entry)
+        {
+            Assert.IsType<MainMenuScreen>(MenuScreen.MenuScreenStack.Peek());
+            MenuScreenOptionManger options = (MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", Any).GetValue(MenuScreen.MMScreen);
+            for (int i = 0; i < 7 && options.OptionSelected() != entry; i++)
+            {
+                Press(Buttons.DPadDown);
+            }
+            Assert.Equal(entry, options.OptionSelected());
+            Press(Buttons.A);
         }
 
         /// <summary>

@@ -55,11 +55,11 @@ namespace Avatar_Jetpack.Tests
                 });
                 Assert.Equal(new[] { "Rocketeer 12", "Balloonist 9", "Rocketeer 5" }, File.ReadAllLines(Path.Combine(root, "JetpackWar", "Highscores")).Select(Decoded));
 
-                Choose(MenuScreenOptionManger.GenericOptions.ThirdOption);
+                host.Choose(MenuScreenOptionManger.GenericOptions.ThirdOption);
                 Assert.Same(MenuScreen.HSScreen, MenuScreen.MenuScreenStack.Peek());
                 Assert.True(host.WaitFor(() => Listed().Length > 0, 400), "the screen fetched no scores");
                 Assert.Equal(new[] { "Rocketeer 12", "Balloonist 9" }, Listed().Take(2));
-                Press(Buttons.B);
+                host.Press(Buttons.B);
                 Assert.Same(MenuScreen.MMScreen, MenuScreen.MenuScreenStack.Peek());
 
                 StartWithPad();
@@ -86,9 +86,9 @@ namespace Avatar_Jetpack.Tests
         public void InTrialHighScoresOpensTheBuyScreen()
         {
             host.ToMainMenu();
-            Choose(MenuScreenOptionManger.GenericOptions.ThirdOption);
+            host.Choose(MenuScreenOptionManger.GenericOptions.ThirdOption);
             Assert.Same(MenuScreen.TrialScreen, MenuScreen.MenuScreenStack.Peek());
-            Press(Buttons.B);
+            host.Press(Buttons.B);
             Assert.Same(MenuScreen.MMScreen, MenuScreen.MenuScreenStack.Peek());
         }
 
@@ -158,30 +158,10 @@ namespace Avatar_Jetpack.Tests
             host.Frame();
             host.Keys();
             Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.Introscreen, 100), "B did not leave the main menu");
-            Press(Buttons.Start);
+            host.Press(Buttons.Start);
             Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainMenuScreen, 100), "Start did not reach the main menu");
         }
 
-        void Press(Buttons button)
-        {
-            host.Pad(button);
-            host.Frame();
-            host.Pad();
-            host.Frame();
-        }
 
-        /// <summary>
-        /// Moves the main menu's highlight down to option and chooses it with A.
-        /// </summary>
-        void Choose(MenuScreenOptionManger.GenericOptions option)
-        {
-            MenuScreenOptionManger menu = (MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MenuScreen.MMScreen);
-            for (int i = 0; i < 7 && menu.OptionSelected() != option; i++)
-            {
-                Press(Buttons.DPadDown);
-            }
-            Assert.Equal(option, menu.OptionSelected());
-            Press(Buttons.A);
-        }
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Avatar_Jetpack;
 using Avatar_Jetpack.GameScreens.MenuScreens;
 using AvatarHotDog;
@@ -131,23 +130,12 @@ namespace Avatar_Jetpack.Tests
     static class PracticeMatch
     {
         /// <summary>
-        /// Main menu, Down to Practice, Enter; returns once the local player has spawned.
+        /// Main menu, Practice; returns once the local player has spawned.
         /// </summary>
         public static void Start(GameHost host)
         {
             host.ToMainMenu();
-            object options = typeof(MainMenuScreen).GetField("MenuOptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MenuScreen.MMScreen);
-            FieldInfo selected = options.GetType().GetField("SelectedIndex", BindingFlags.NonPublic | BindingFlags.Instance);
-            while ((int)selected.GetValue(options) != 1)
-            {
-                host.Keys(Keys.Down);
-                host.Frame();
-                host.Keys();
-                host.Frame();
-            }
-            host.Keys(Keys.Enter);
-            host.Frame();
-            host.Keys();
+            host.Choose(MenuScreenOptionManger.GenericOptions.SecondOption);
             Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainGameScreen && MainGame.networkManager.PracticeGameActive
                 && !MainGame.ActiveGame.Players[0].Spawning, 1000), "the practice match did not start");
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Avatar_Jetpack;
 using Avatar_Jetpack.GameScreens.MenuScreens;
 using AvatarHotDog;
@@ -30,7 +29,7 @@ namespace Avatar_Jetpack.Tests
         public void PracticeFliesInMovesFliesFiresHitsTheBotEndsInTheRankingAndPausesBackToTheMenu()
         {
             host.ToMainMenu();
-            Choose(MenuScreenOptionManger.GenericOptions.SecondOption);
+            host.Choose(MenuScreenOptionManger.GenericOptions.SecondOption);
             Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainGameScreen, 120), "Practice did not enter the game");
             Assert.True(Game1.GameHelper.Practice);
             Assert.False(MainGame.networkManager.PracticeGameActive);
@@ -100,7 +99,7 @@ namespace Avatar_Jetpack.Tests
             });
             try
             {
-                Choose(MenuScreenOptionManger.GenericOptions.FirstOption);
+                host.Choose(MenuScreenOptionManger.GenericOptions.FirstOption);
                 Assert.True(host.WaitFor(() => MainGame.networkManager.networkSession != null, 120), "Online Multiplayer made no session");
                 Assert.Same(Game1.MainGameScreen, Game1.GameScreenStack.Peek());
                 Assert.False(Game1.GameHelper.Practice);
@@ -167,24 +166,6 @@ namespace Avatar_Jetpack.Tests
             }
         }
 
-        /// <summary>
-        /// Moves the main menu's selection to the entry with Down and chooses it with Enter.
-        /// </summary>
-        void Choose(MenuScreenOptionManger.GenericOptions entry)
-        {
-            Assert.IsType<MainMenuScreen>(MenuScreen.MenuScreenStack.Peek());
-            MenuScreenOptionManger options = (MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MenuScreen.MMScreen);
-            for (int i = 0; i < 7 && options.OptionSelected() != entry; i++)
-            {
-                host.Keys(Keys.Down);
-                host.Frame();
-                host.Keys();
-                host.Frame();
-            }
-            host.Keys(Keys.Enter);
-            host.Frame();
-            host.Keys();
-        }
 
         /// <summary>
         /// Reads every packet waiting for the gamer and returns the last position sent.

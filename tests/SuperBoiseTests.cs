@@ -28,12 +28,7 @@ namespace Avatar_Jetpack.Tests
         public void SuperBoiseTurnsAndFiresWithThePadAndBReturnsToTheMainMenu()
         {
             host.ToMainMenu();
-            MenuScreenOptionManger menu = (MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", Private).GetValue(MenuScreen.MMScreen);
-            for (int i = 0; i < 7 && menu.OptionSelected() != MenuScreenOptionManger.GenericOptions.SixthOption; i++)
-            {
-                Press(Buttons.DPadDown);
-            }
-            Press(Buttons.A);
+            host.Choose(MenuScreenOptionManger.GenericOptions.SixthOption);
             Assert.Same(MenuScreen.SBScreen, MenuScreen.MenuScreenStack.Peek());
 
             MiniGame miniGame = (MiniGame)typeof(VelleVexScreen).GetField("miniGame", Private).GetValue(MenuScreen.SBScreen);
@@ -49,16 +44,9 @@ namespace Avatar_Jetpack.Tests
             Assert.True(shots[0].Position.X > 300 && shots[0].Position.Y == 300, "the shot did not fly right: " + shots[0].Position);
             Assert.Same(Game1.MainMenuScreen, Game1.GameScreenStack.Peek());
 
-            Press(Buttons.B);
+            host.Press(Buttons.B);
             Assert.Same(MenuScreen.MMScreen, MenuScreen.MenuScreenStack.Peek());
         }
 
-        void Press(Buttons button)
-        {
-            host.Pad(button);
-            host.Frame();
-            host.Pad();
-            host.Frame();
-        }
     }
 }
