@@ -48,14 +48,17 @@ namespace CustomAvatarAnimation
                 ticks = Math.Clamp(ticks, 0, Length.Ticks);
             CurrentPosition = new TimeSpan(ticks);
 
-            for (int bone = 0; bone < BoneTransforms.Length; bone++)
-                BoneTransforms[bone] = Matrix.Identity;
+            // Built aside and swapped in whole, since players copy the bones on another thread.
+            Matrix[] bones = new Matrix[BoneTransforms.Length];
+            for (int bone = 0; bone < bones.Length; bone++)
+                bones[bone] = Matrix.Identity;
             foreach (Keyframe keyframe in Keyframes)
             {
                 if (keyframe.Time > CurrentPosition)
                     break;
-                BoneTransforms[keyframe.Bone] = keyframe.Transform;
+                bones[keyframe.Bone] = keyframe.Transform;
             }
+            BoneTransforms = bones;
         }
     }
 }
