@@ -10,7 +10,7 @@ using Xunit;
 namespace Avatar_Jetpack.Tests
 {
     /// <summary>
-    /// Super Boise (issue 9): the main menu's sixth entry runs the MiniGame, steered and fired from
+    /// Super Boise: the main menu's sixth entry runs the MiniGame, steered and fired from
     /// the pad, and B goes back to the main menu.
     /// </summary>
     [Collection("Game")]
@@ -33,6 +33,9 @@ namespace Avatar_Jetpack.Tests
 
             MiniGame miniGame = (MiniGame)typeof(VelleVexScreen).GetField("miniGame", Private).GetValue(MenuScreen.SBScreen);
             List<MiniGame.Shot> shots = (List<MiniGame.Shot>)typeof(MiniGame).GetField("Shots", Private).GetValue(miniGame);
+            host.Pad(0, Vector2.Zero, new Vector2(0, 1));
+            host.Frame(2);
+            Assert.Equal(0, (float)typeof(MiniGame).GetField("Rotation", Private).GetValue(miniGame), 3);
             host.Pad(0, new Vector2(1, 0));
             host.Frame(2);
             Assert.Equal(MathHelper.PiOver2, (float)typeof(MiniGame).GetField("Rotation", Private).GetValue(miniGame), 3);

@@ -41,10 +41,6 @@ namespace Avatar_Jetpack
             Speed = 0.5f;
         }
 
-        /// <summary>
-        /// Speed only ever grows here, so a stick must be pushed further than the biggest push seen
-        /// so far before the direction changes.
-        /// </summary>
         public void Update()
         {
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
@@ -53,13 +49,11 @@ namespace Avatar_Jetpack
                 // positive while screen Y grows downward.
                 if (GamePad.GetState(i).ThumbSticks.Left.Length() > Speed)
                 {
-                    Speed = GamePad.GetState(i).ThumbSticks.Left.Length();
                     Direction.X = GamePad.GetState(i).ThumbSticks.Left.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Left.Y;
                 }
                 else if (GamePad.GetState(i).ThumbSticks.Right.Length() > Speed)
                 {
-                    Speed = GamePad.GetState(i).ThumbSticks.Right.Length();
                     Direction.X = GamePad.GetState(i).ThumbSticks.Right.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Right.Y;
                 }
