@@ -1,14 +1,16 @@
 using System.Collections.Generic;
 using Avatar_Jetpack;
 using Avatar_Jetpack.GameScreens.MenuScreens;
+using Highscores;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Avatar_Jetpack.Tests
 {
     /// <summary>
-    /// Starting the game: loading behind the intro screen, Enter into the main menu, and the menu
-    /// background moving through the four maps.
+    /// Starting the game: loading behind the intro screen, Enter into the main menu (with a new
+    /// high-score component, as a pad's Start makes), and the menu background moving through the
+    /// four maps.
     /// </summary>
     [Collection("Game")]
     public class StartTests
@@ -31,6 +33,18 @@ namespace Avatar_Jetpack.Tests
             host.WaitFor(() => !seen.Add(MenuScreen.ActiveMap) && seen.Count == 4 || Game1.GameScreenStack.Peek() != Game1.MainMenuScreen, 4000);
             Assert.True(seen.SetEquals(Game1.MainMenuScreen.Maps));
             Assert.Same(Game1.MainMenuScreen, Game1.GameScreenStack.Peek());
+
+            HighscoreComponent before = HighscoreComponent.Global;
+            host.Keys(Keys.B);
+            host.Frame();
+            host.Keys();
+            Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.Introscreen, 100), "B did not leave the main menu");
+            host.Keys(Keys.Enter);
+            host.Frame();
+            host.Keys();
+            Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainMenuScreen, 600), "Enter did not reach the main menu again");
+            Assert.NotNull(HighscoreComponent.Global);
+            Assert.NotSame(before, HighscoreComponent.Global);
         }
     }
 }

@@ -163,6 +163,7 @@ namespace Avatar_Jetpack
                 if (Game1.GameHelper.CheckInput(Keys.Enter))
                 {
                     Game1.GameHelper.FirstPlayerIndex = PlayerIndex.One;
+                    Game1.HSManager.InitilizeHSCompotent(Game1.game);
                     FadeTransition.Activate(Game1.MainMenuScreen);
                     MainGame.ActiveGame.Players.Clear();
                     MainGame.ActiveGame.Players.Add(new AvatarHotDog.AvatarPlayer(PlayerIndex.One, new PosRoScale(new Vector3(.1f,2f,.1f), new Vector3(0,(float)Math.PI,0), 2f), AvatarDescription.CreateRandom()));
