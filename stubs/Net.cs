@@ -17,8 +17,7 @@ namespace Microsoft.Xna.Framework.Net
     /// <summary>
     /// How a packet is sent; every packet arrives here, in order.
     /// </summary>
-    [Flags]
-    public enum SendDataOptions { None = 0, Reliable = 1, InOrder = 2, ReliableInOrder = 3 }
+    public enum SendDataOptions { None }
 
     /// <summary>
     /// What a search asks of a session; nothing here.

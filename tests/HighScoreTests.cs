@@ -15,7 +15,7 @@ using Xunit;
 namespace Avatar_Jetpack.Tests
 {
     /// <summary>
-    /// High scores (issue 8): kills submitted after a match are stored on the storage device, read
+    /// High scores: kills submitted after a match are stored on the storage device, read
     /// back by a new HighscoreComponent, fetched by the High Scores screen, and kept behind the
     /// purchase check.
     /// </summary>
@@ -57,8 +57,8 @@ namespace Avatar_Jetpack.Tests
 
                 host.Choose(MenuScreenOptionManger.GenericOptions.ThirdOption);
                 Assert.Same(MenuScreen.HSScreen, MenuScreen.MenuScreenStack.Peek());
-                Assert.True(host.WaitFor(() => Listed().Length > 0, 400), "the screen fetched no scores");
-                Assert.Equal(new[] { "Rocketeer 12", "Balloonist 9" }, Listed().Take(2));
+                Assert.True(host.WaitFor(() => Listed("Global").Length > 0, 400), "the screen fetched no scores");
+                Assert.Equal(new[] { "Rocketeer 12", "Balloonist 9" }, Listed("Global"));
                 host.Press(Buttons.B);
                 Assert.Same(MenuScreen.MMScreen, MenuScreen.MenuScreenStack.Peek());
 
@@ -66,6 +66,7 @@ namespace Avatar_Jetpack.Tests
                 Assert.NotSame(first, HighscoreComponent.Global);
                 Assert.True(host.WaitFor(() => Game1.HSManager.LocalInfoFound, 60), "stored scores were not merged");
                 Assert.Equal(new[] { "Rocketeer 12", "Balloonist 9" }, Table());
+                Assert.Equal(new[] { "Rocketeer 12" }, Listed("Local"));
                 host.Invoke(() => Game1.HSManager.AddHighScore(3, PlayerIndex.One));
                 Assert.Equal(new[] { "Rocketeer 15", "Rocketeer 12", "Balloonist 9" }, Table());
             }
@@ -137,14 +138,15 @@ namespace Avatar_Jetpack.Tests
         }
 
         /// <summary>
-        /// The global rows HSManager.Draw lists on the High Scores screen.
+        /// The rows HSManager.Draw lists on the High Scores screen: ten of the Global table, and the
+        /// player's own row from the Local table.
         /// </summary>
-        static string[] Listed()
+        static string[] Listed(string table)
         {
             BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            int count = (int)typeof(AvatarHotDog.HighScoreManager).GetField("NumGlobalScores", flags).GetValue(Game1.HSManager);
-            Highscore[] scores = (Highscore[])typeof(AvatarHotDog.HighScoreManager).GetField("GlobalScores", flags).GetValue(Game1.HSManager);
-            return scores.Take(Math.Min(10, count)).Select(h => h.Gamer + " " + h.Score).ToArray();
+            int count = (int)typeof(AvatarHotDog.HighScoreManager).GetField("Num" + table + "Scores", flags).GetValue(Game1.HSManager);
+            Highscore[] scores = (Highscore[])typeof(AvatarHotDog.HighScoreManager).GetField(table + "Scores", flags).GetValue(Game1.HSManager);
+            return scores.Take(Math.Min(table == "Global" ? 10 : 1, count)).Select(h => h.Gamer + " " + h.Score).ToArray();
         }
 
         /// <summary>

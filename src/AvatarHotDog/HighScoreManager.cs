@@ -150,13 +150,11 @@ namespace AvatarHotDog
         {
             if (HighscoreComponent.Global.storage_ != null)
             {
+                HighscoreComponent.Global.PurgeDuplicates(Avatar_Jetpack.Game1.GameHelper.FirstPlayerIndex);
                 NumGlobalScores = HighscoreComponent.Global.GetHighscores(GlobalScores);
 
 
                 NumLocalScores = HighscoreComponent.Global.GetHighscores(LocalScores, Avatar_Jetpack.Game1.GameHelper.FirstPlayerIndex);
-                // Duplicates are purged after both tables have been read, so these counts may
-                // include entries it removes.
-                HighscoreComponent.Global.PurgeDuplicates(Avatar_Jetpack.Game1.GameHelper.FirstPlayerIndex);
 
             }
         }

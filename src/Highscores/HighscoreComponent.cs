@@ -4,15 +4,13 @@ using System.Diagnostics;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Highscores
 {
     /// <summary>
     /// Keeps a global table and per-player local tables of high scores, best first. The global
-    /// table is kept a line per entry in a file on the storage device, and local entries are sent
-    /// to the gamers of the network session, if one was given.
+    /// table is kept a line per entry in a file on the storage device.
     /// </summary>
     public class HighscoreComponent : GameComponent
     {
@@ -54,27 +52,24 @@ namespace Highscores
         public event HighscoresChanged HighscoresChanged;
 
         string name;
-        NetworkSession session;
         List<Highscore> global = new List<Highscore>();
         List<Highscore>[] local = { new List<Highscore>(), new List<Highscore>(), new List<Highscore>(), new List<Highscore>() };
 
         #endregion
 
         /// <summary>
-        /// The scores are stored under name; session, when it is a NetworkSession, is the one whose
-        /// gamers exchange entries.
+        /// The scores are stored under name; session is not used.
         /// </summary>
         public HighscoreComponent(Game game, object session, string name)
             : base(game)
         {
-            this.session = session as NetworkSession;
             this.name = name;
             Global = this;
         }
 
         /// <summary>
-        /// Opens storage and reads the file once GoodToGetStorage is set, and takes in the entries
-        /// other gamers sent.
+        /// Opens storage and reads the file once GoodToGetStorage is set; the entries of the gamer
+        /// signed in at playerIndex also go into that player's table.
         /// </summary>
         public override void Update(GameTime gameTime)
         {
@@ -86,6 +81,7 @@ namespace Highscores
                 if (GoodToGetStorage && storage_ == null)
                 {
                     StorageContainer container = new StorageDevice().OpenContainer(name);
+                    SignedInGamer gamer = Gamer.SignedInGamers[playerIndex];
                     try
                     {
                         if (container.FileExists("Highscores"))
@@ -96,7 +92,11 @@ namespace Highscores
                                 {
                                     Highscore score = new Highscore();
                                     if (score.Decode(line))
+                                    {
                                         global.Add(score);
+                                        if (gamer != null && score.Gamer == gamer.Gamertag)
+                                            local[(int)playerIndex].Add(score);
+                                    }
                                 }
                             }
                     }
@@ -108,26 +108,11 @@ namespace Highscores
                     HasReadFile = true;
                     Changed();
                 }
-
-                if (session != null)
-                    foreach (LocalNetworkGamer gamer in session.LocalGamers)
-                        while (gamer.IsDataAvailable)
-                        {
-                            PacketReader reader = new PacketReader();
-                            NetworkGamer sender;
-                            gamer.ReceiveData(reader, out sender);
-                            Highscore score = new Highscore();
-                            if (score.Read(reader))
-                            {
-                                global.Add(score);
-                                Changed();
-                            }
-                        }
             }
         }
 
         /// <summary>
-        /// Adds an entry for the gamer signed in as player, stores it and sends it to the session.
+        /// Adds an entry for the gamer signed in as player and stores it.
         /// </summary>
         public void SetNewScore(PlayerIndex player, int score, string message)
         {
@@ -148,13 +133,6 @@ namespace Highscores
                 local[(int)player].Sort();
                 global.Add(entry);
                 Changed();
-
-                if (session != null && session.LocalGamers.Count > 0)
-                {
-                    PacketWriter writer = new PacketWriter();
-                    if (entry.Write(writer))
-                        session.LocalGamers[0].SendData(writer, SendDataOptions.ReliableInOrder);
-                }
             }
         }
 
