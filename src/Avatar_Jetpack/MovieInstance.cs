@@ -5,7 +5,8 @@ namespace Avatar_Jetpack
 {
     /// <summary>
     /// A sprite-sheet animation drawn at the screen point its world Offset projects to: one row
-    /// of square frames, each shown for a thirtieth of a second; done once the last frame has run.
+    /// of sourceRect-sized frames, each shown for a thirtieth of a second; done once the last
+    /// frame has run.
     /// </summary>
     public class MovieInstance
     {
@@ -16,13 +17,6 @@ namespace Avatar_Jetpack
         public Rectangle destinationRect;
         float frameTime = 1f / 30f;
         float elapsed = 0;
-
-        public MovieInstance(Texture2D sprite, Vector3 offset)
-        {
-            Sprite = sprite;
-            Offset = offset;
-            sourceRect = new Rectangle(0, 0, sprite.Height, sprite.Height);
-        }
 
         /// <summary>
         /// Advances the frame and centres the sprite on screenPos.

@@ -404,8 +404,8 @@ namespace Avatar_Jetpack
                     NextStepCount--;
                     if (NextStepCount < 0) //finally add a step sound
                     {
-                        // Animation states above Running wait 38 calls between steps, the others
-                        // 20.
+                        // Animation states above RunBackward wait 38 calls between steps, the
+                        // others 20.
                         if (Play.CurrentAnimation > AvatarPlayer.AimationState.RunBackward)
                         {
 
