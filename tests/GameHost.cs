@@ -222,13 +222,20 @@ namespace Avatar_Jetpack.Tests
         public void Choose(MenuScreenOptionManger.GenericOptions entry)
         {
             Assert.IsType<MainMenuScreen>(MenuScreen.MenuScreenStack.Peek());
-            MenuScreenOptionManger options = (MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", Any).GetValue(MenuScreen.MMScreen);
+            Select((MenuScreenOptionManger)typeof(MainMenuScreen).GetField("MenuOptions", Any).GetValue(MenuScreen.MMScreen), entry);
+            Press(Buttons.A);
+        }
+
+        /// <summary>
+        /// Moves a menu's selection down to entry with the pad's d-pad.
+        /// </summary>
+        public void Select(MenuScreenOptionManger options, MenuScreenOptionManger.GenericOptions entry)
+        {
             for (int i = 0; i < 7 && options.OptionSelected() != entry; i++)
             {
                 Press(Buttons.DPadDown);
             }
             Assert.Equal(entry, options.OptionSelected());
-            Press(Buttons.A);
         }
 
         /// <summary>
@@ -243,10 +250,30 @@ namespace Avatar_Jetpack.Tests
             }
             Assert.True(WaitFor(() => Game1.EverythingLoaded, 3000), "loading did not finish");
             Frame(1500);
+            EnterFromIntro();
+        }
+
+        /// <summary>
+        /// Presses Enter on the intro screen (once it takes input) and waits for the main menu.
+        /// </summary>
+        public void EnterFromIntro()
+        {
             Keys(Microsoft.Xna.Framework.Input.Keys.Enter);
             Frame();
             Keys();
             Assert.True(WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainMenuScreen, 600), "Enter did not reach the main menu");
+        }
+
+        /// <summary>
+        /// Brings the game to the main menu, then back to the intro screen with keyboard B.
+        /// </summary>
+        public void ToIntro()
+        {
+            ToMainMenu();
+            Keys(Microsoft.Xna.Framework.Input.Keys.B);
+            Frame();
+            Keys();
+            Assert.True(WaitFor(() => Game1.GameScreenStack.Peek() == Game1.Introscreen, 100), "B did not leave the main menu");
         }
 
         /// <summary>

@@ -155,11 +155,7 @@ namespace Avatar_Jetpack.Tests
         /// </summary>
         void StartWithPad()
         {
-            host.ToMainMenu();
-            host.Keys(Keys.B);
-            host.Frame();
-            host.Keys();
-            Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.Introscreen, 100), "B did not leave the main menu");
+            host.ToIntro();
             host.Press(Buttons.Start);
             Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainMenuScreen, 100), "Start did not reach the main menu");
         }

@@ -38,10 +38,7 @@ namespace Avatar_Jetpack.Tests
                 () => new[] { Game1.GameHelper.RadioOn, !MediaPlayer.IsMuted },
                 () => new[] { Game1.GameHelper.RumbleEnabled },
             };
-            for (int i = 0; i < 6 && options.OptionSelected() != MenuScreenOptionManger.GenericOptions.FirstOption; i++)
-            {
-                host.Press(Buttons.DPadDown);
-            }
+            host.Select(options, MenuScreenOptionManger.GenericOptions.FirstOption);
             for (int i = 0; i < settings.Length; i++)
             {
                 Assert.Equal(MenuScreenOptionManger.GenericOptions.FirstOption + i, options.OptionSelected());

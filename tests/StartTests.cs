@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Avatar_Jetpack;
 using Avatar_Jetpack.GameScreens.MenuScreens;
 using Highscores;
-using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Avatar_Jetpack.Tests
@@ -35,14 +34,8 @@ namespace Avatar_Jetpack.Tests
             Assert.Same(Game1.MainMenuScreen, Game1.GameScreenStack.Peek());
 
             HighscoreComponent before = HighscoreComponent.Global;
-            host.Keys(Keys.B);
-            host.Frame();
-            host.Keys();
-            Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.Introscreen, 100), "B did not leave the main menu");
-            host.Keys(Keys.Enter);
-            host.Frame();
-            host.Keys();
-            Assert.True(host.WaitFor(() => Game1.GameScreenStack.Peek() == Game1.MainMenuScreen, 600), "Enter did not reach the main menu again");
+            host.ToIntro();
+            host.EnterFromIntro();
             Assert.NotNull(HighscoreComponent.Global);
             Assert.NotSame(before, HighscoreComponent.Global);
         }
