@@ -29,12 +29,11 @@ namespace VolumetricCloudsSample.VolumetricClouds
         }
 
         /// <summary>
-        /// Orders by larger dist first. The difference is cut to an int, so gaps under 1 compare as
-        /// equal.
+        /// Orders by larger dist first.
         /// </summary>
         public int Compare(distData x, distData y)
         {
-            return (int)(y.dist - x.dist);
+            return y.dist.CompareTo(x.dist);
         }
 
         /// <summary>
