@@ -10,8 +10,8 @@ namespace Avatar_Jetpack.Tests
 {
     /// <summary>
     /// The four maps (tree fort, islands, city, space) answer the collision calls of the match:
-    /// players land on their ground, vents lift players and rockets, and rockets and the bot's
-    /// balloon meet each map's solids.
+    /// players land on their ground, the health pick-up halves damage, vents lift players and
+    /// rockets, and rockets and the bot's balloon meet each map's solids.
     /// </summary>
     [Collection("Game")]
     public class MapTests
@@ -32,6 +32,9 @@ namespace Avatar_Jetpack.Tests
             // middle floor, the islands' terrain, a city pavement, the space grid's floor.
             Vector3[] spots = { new Vector3(125, 90, 125), new Vector3(128, 90, 128), new Vector3(18, 70, 18), new Vector3(60, 90, 60) };
             float[] grounds = { 66.3f, MainGame.islandsMap.GameTerrain.GetAccurateHeight(ref spots[1]), 50.85f, 60.5f };
+            // The raw height of a grid point far from the origin is the interpolated one.
+            Vector3 grid = new Vector3(200, 0, 100);
+            Assert.Equal(MainGame.islandsMap.GameTerrain.GetAccurateHeight(ref grid), MainGame.islandsMap.GameTerrain.GetHeight(ref grid));
             try
             {
                 for (int i = 0; i < spots.Length; i++)
@@ -54,10 +57,42 @@ namespace Avatar_Jetpack.Tests
                     Assert.InRange(player.PRS.Position.Y, grounds[i] - 0.5f, grounds[i] + 0.1f);
                     Assert.Equal(deaths, player.Deaths);
                 }
+
+                // On the ground, the left stick pushed fully forward runs forward.
+                host.Pad(leftStick: new Vector2(0, 1));
+                host.Frame(2);
+                host.Pad();
+                Assert.Equal(AvatarPlayer.AimationState.RunForward, player.CurrentAnimation);
             }
             finally
             {
                 host.Invoke(() => MainGame.ActiveMap = MainGame.islandsMap);
+                PracticeMatch.Leave(host);
+            }
+        }
+
+        [Fact]
+        public void TheHealthPickUpHalvesDamageAndIsLeftInPlaceWithNoDamage()
+        {
+            PracticeMatch.Start(host);
+            AvatarPlayer player = MainGame.ActiveGame.Players[0];
+            try
+            {
+                foreach (ushort damage in new ushort[] { 0, 8 })
+                {
+                    host.Invoke(() =>
+                    {
+                        player.Damage = damage;
+                        player.PRS.Position = player.DesiredPosition = MainGame.ActiveMap.powerUpManager.HealthPosition;
+                        player.Velocity = Vector3.Zero;
+                    });
+                    host.Frame();
+                    Assert.Equal(damage / 2, player.Damage);
+                    Assert.Equal(damage > 0, player.HealthCount > 0);
+                }
+            }
+            finally
+            {
                 PracticeMatch.Leave(host);
             }
         }
@@ -98,9 +133,9 @@ namespace Avatar_Jetpack.Tests
             host.Invoke(() =>
             {
                 // A rocket's bounds in the fort's trunk, in the mountain's radio mast, on a city
-                // pavement, on the space grid's floor and on the face of its middle cube.
-                Vector3[] solids = { new Vector3(133, 40, 134), new Vector3(123.5f, 100, 212.36f), new Vector3(18, 50, 18), new Vector3(60, 60, 60), new Vector3(128, 180, 128) };
-                GameMap[] owners = { MainGame.rocketMap, MainGame.rocketMap, MainGame.cityMap, MainGame.spaceMap, MainGame.spaceMap };
+                // pavement, on the space grid's floor, on the face of its middle cube and inside it.
+                Vector3[] solids = { new Vector3(133, 40, 134), new Vector3(123.5f, 100, 212.36f), new Vector3(18, 50, 18), new Vector3(60, 60, 60), new Vector3(128, 180, 128), new Vector3(128, 160, 128) };
+                GameMap[] owners = { MainGame.rocketMap, MainGame.rocketMap, MainGame.cityMap, MainGame.spaceMap, MainGame.spaceMap, MainGame.spaceMap };
                 for (int i = 0; i < solids.Length; i++)
                 {
                     BoundingSphere rocket = new BoundingSphere(solids[i], 2f);

@@ -1,9 +1,12 @@
 using System;
+using System.Reflection;
 using Avatar_Jetpack;
 using Avatar_Jetpack.GameScreens.MenuScreens;
 using AvatarHotDog;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Xunit;
@@ -129,6 +132,24 @@ namespace Avatar_Jetpack.Tests
                 Send(two, true, there, false, two.Id);
                 Assert.True(host.WaitFor(() => Vector3.Distance(remote.PRS.Position, there) < 1, 300), "the local game did not see Two move");
                 Assert.True(remote.AvatarLoaded);
+
+                // Two, once spawned, is drawn through the local camera, and its engine, straight
+                // ahead of the local player, is heard in the middle.
+                Assert.True(host.WaitFor(() => !remote.Spawning, 300), "Two did not spawn");
+                host.Invoke(() =>
+                {
+                    remote.Draw3D(local.Camera);
+                    Assert.Equal(local.Camera.View, ((BasicEffect)GlobalModelLibrary.Rocket.Meshes[0].Effects[0]).View);
+
+                    local.DesiredPosition = remote.DesiredPosition + new Vector3(0, 0, 10);
+                    local.PRS.Rotation.Y = 0;
+                    remote.JetPackOn = true;
+                    Game1.soundManager.UpdateEnemySounds();
+                    object engines = typeof(SoundManager).GetField("EnemyInstances", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game1.soundManager);
+                    object engine = ((System.Collections.IList)engines)[0];
+                    SoundEffectInstance instance = (SoundEffectInstance)engine.GetType().GetField("Instance").GetValue(engine);
+                    Assert.Equal(0, instance.Pan, 2);
+                });
 
                 // Two reports dying to the local player's rocket in several packets: one kill.
                 short shooter = (short)local.ID;

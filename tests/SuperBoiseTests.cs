@@ -36,15 +36,18 @@ namespace Avatar_Jetpack.Tests
             host.Pad(0, Vector2.Zero, new Vector2(0, 1));
             host.Frame(2);
             Assert.Equal(0, (float)typeof(MiniGame).GetField("Rotation", Private).GetValue(miniGame), 3);
+            Vector2 before = (Vector2)typeof(MiniGame).GetField("Position", Private).GetValue(miniGame);
             host.Pad(0, new Vector2(1, 0));
             host.Frame(2);
             Assert.Equal(MathHelper.PiOver2, (float)typeof(MiniGame).GetField("Rotation", Private).GetValue(miniGame), 3);
+            Vector2 position = (Vector2)typeof(MiniGame).GetField("Position", Private).GetValue(miniGame);
+            Assert.True(position.X > before.X && position.Y == before.Y, "the left stick did not move the player right: " + position);
             Assert.Empty(shots);
 
             host.Pad(Buttons.RightTrigger);
             Assert.True(host.WaitFor(() => shots.Count > 0, 30), "holding the trigger fired no shot");
             host.Frame(2);
-            Assert.True(shots[0].Position.X > 300 && shots[0].Position.Y == 300, "the shot did not fly right: " + shots[0].Position);
+            Assert.True(shots[0].Position.X > position.X && shots[0].Position.Y == position.Y, "the shot did not fly right: " + shots[0].Position);
             Assert.Same(Game1.MainMenuScreen, Game1.GameScreenStack.Peek());
 
             host.Press(Buttons.B);

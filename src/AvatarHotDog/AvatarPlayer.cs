@@ -212,7 +212,7 @@ namespace AvatarHotDog
             trackerBox = new TrackerBox(GlobalModelLibrary.TrackerBox, GlobalModelLibrary.DefaultPicture);
             try
             {
-                GamerTag = Gamer.SignedInGamers[playerIndex].Gamertag;
+                GamerTag = Gamer.SignedInGamers[player].Gamertag;
             }
             catch (Exception){GamerTag = "Guest";}
             LoadAvatar(discription);
@@ -709,11 +709,11 @@ namespace AvatarHotDog
                         {
                             if (GS.ThumbSticks.Left.Y < 0)
                             {
-                                CurrentAnimation = AimationState.RunForward;
+                                CurrentAnimation = AimationState.RunBackward;
                             }
                             else
                             {
-                                CurrentAnimation = AimationState.RunBackward;
+                                CurrentAnimation = AimationState.RunForward;
                             }
                         }
                         else
@@ -975,7 +975,7 @@ namespace AvatarHotDog
                     Spawning = true;
                     bool found = false;
 
-                    if (EnemyHitMeIndex != ID)
+                    if (EnemyHitMeIndex != ID && EnemyHitMeIndex != 69)
                     {
                         for (int i = 0; i < MainGame.ActiveGame.Players.Count; i++)
                         {
@@ -1228,7 +1228,7 @@ namespace AvatarHotDog
                             if (!Remote)
                                 DrawBazooka(camera);
                             else
-                                DrawBazookaRemote(Camera);
+                                DrawBazookaRemote(camera);
                         }
                     }
                 }
@@ -1467,7 +1467,7 @@ namespace AvatarHotDog
 
         public void DrawBazookaRemote(AvatarCamera Camera)
         {
-            BazookaMatrix = Matrix.CreateScale(BazookaScale) * Matrix.CreateRotationX(Camera.cameraArc + NormalCamOffset) * Matrix.CreateRotationY(PRS.Rotation.Y + MathHelper.Pi) * Matrix.CreateTranslation(BonesTransformedToWorldSpace[20].Translation + BazookaOffset);
+            BazookaMatrix = Matrix.CreateScale(BazookaScale) * Matrix.CreateRotationX(this.Camera.cameraArc + NormalCamOffset) * Matrix.CreateRotationY(PRS.Rotation.Y + MathHelper.Pi) * Matrix.CreateTranslation(BonesTransformedToWorldSpace[20].Translation + BazookaOffset);
 
             foreach (ModelMesh mesh in GlobalModelLibrary.Rocket.Meshes)
             {

@@ -183,7 +183,7 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                     if (rnd < frequency)
                     {
 
-                        Vector3 location2 = new Vector3(x + (random.Next(-100, 100) / 100), 0, y + (random.Next(-100, 100) / 100));
+                        Vector3 location2 = new Vector3(x + (random.Next(-100, 100) / 100f), 0, y + (random.Next(-100, 100) / 100f));
                         location2.Y = (float)terrain.GetAccurateHeight(ref location2);
                         if (location2.Y > 1)
                         {

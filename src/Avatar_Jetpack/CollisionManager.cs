@@ -502,8 +502,8 @@ namespace Avatar_Jetpack
         }
 
         /// <summary>
-        /// Like the point test, but a box counts only when its top is more than 4 above Pos. Pos is
-        /// the scratch field last written by a player or balloon check, not the camera point.
+        /// Like the point test, but a box counts only when its top is more than 4 above the camera
+        /// point.
         /// </summary>
         public bool CheckCameraCollision(ref Vector3 bounds)
         {
@@ -513,7 +513,7 @@ namespace Avatar_Jetpack
                 {
                     if (SubBoxes[i].Contains(bounds) != ContainmentType.Disjoint)
                     {
-                        if (SubBoxes[i].Max.Y - Pos.Y > 4)
+                        if (SubBoxes[i].Max.Y - bounds.Y > 4)
                             return true;
 
                         

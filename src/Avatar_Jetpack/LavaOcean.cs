@@ -220,11 +220,11 @@ namespace Avatar_Jetpack
             VertexPositionTexture[] waterVertices = new VertexPositionTexture[6];
 
             waterVertices[0] = new VertexPositionTexture(new Vector3(0, waterHeight, 0), new Vector2(0, 1));
-            waterVertices[2] = new VertexPositionTexture(new Vector3(0, waterHeight, terrainHeight), new Vector2(1, 0));
-            waterVertices[1] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, terrainHeight), new Vector2(0, 0));
+            waterVertices[2] = new VertexPositionTexture(new Vector3(0, waterHeight, terrainHeight), new Vector2(0, 0));
+            waterVertices[1] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, terrainHeight), new Vector2(1, 0));
             waterVertices[3] = new VertexPositionTexture(new Vector3(0, waterHeight, 0), new Vector2(0, 1));
-            waterVertices[5] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, terrainHeight), new Vector2(1, 1));
-            waterVertices[4] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, 0), new Vector2(1, 0));
+            waterVertices[5] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, terrainHeight), new Vector2(1, 0));
+            waterVertices[4] = new VertexPositionTexture(new Vector3(terrainWidth, waterHeight, 0), new Vector2(1, 1));
 
             // 6 vertices × 20 bytes each = 120 bytes.
             waterVertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice, typeof(VertexPositionTexture), waterVertices.Length, BufferUsage.WriteOnly);

@@ -46,16 +46,19 @@ namespace Avatar_Jetpack
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 // Left stick wins over right for the same pad; Y is negated because stick up is
-                // positive while screen Y grows downward.
+                // positive while screen Y grows downward. A stick pushed past the dead zone moves
+                // the player 3 times its direction per update, slower than its shots.
                 if (GamePad.GetState(i).ThumbSticks.Left.Length() > Speed)
                 {
                     Direction.X = GamePad.GetState(i).ThumbSticks.Left.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Left.Y;
+                    Position += Direction * 3;
                 }
                 else if (GamePad.GetState(i).ThumbSticks.Right.Length() > Speed)
                 {
                     Direction.X = GamePad.GetState(i).ThumbSticks.Right.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Right.Y;
+                    Position += Direction * 3;
                 }
                 if (GamePad.GetState(i).Triggers.Left > 0 || GamePad.GetState(i).Triggers.Right > 0 || 
                     GamePad.GetState(i).IsButtonDown(Buttons.A) || 

@@ -51,8 +51,8 @@ namespace Avatar_Jetpack
                                 new Vector3(123.5f, 154.6f, 212.36f) + new Vector3(3, 0, 3));
 
             
-              // Lighting and fog are switched off and World is set once here. Only View and
-              // Projection change in each frame.
+              // Lighting and fog are switched off here. World, View and Projection are set in
+              // each frame.
               foreach (ModelMesh mesh in model.Meshes)
             {
                 foreach (BasicEffect effect in mesh.Effects)
@@ -72,6 +72,7 @@ namespace Avatar_Jetpack
                 
                 foreach (BasicEffect effect in mesh.Effects)
                 {
+                    effect.World = World;
                     effect.View = Camera.View;
                     effect.Projection = Camera.Projection;
                   
@@ -211,8 +212,8 @@ namespace Avatar_Jetpack
             }
         }
         /// <summary>
-        /// Shifts the object only on X and Z. The world matrix is rebuilt, but the mesh effects are
-        /// not updated, because only the constructor sets effect.World.
+        /// Shifts the object only on X and Z. The world matrix is rebuilt, and Draw hands it to the
+        /// mesh effects.
         /// </summary>
         public void Update2dPos(Vector3 inPosition)
         { 

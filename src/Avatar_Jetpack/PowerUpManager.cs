@@ -81,6 +81,9 @@ namespace Avatar_Jetpack
         {
             // Adds 0.05 radians per call, so one full turn takes about 126 calls.
             TranslationMatrix = Matrix.CreateRotationY(MathHelper.WrapAngle(RotationAngle += .05f));
+            HealthPowerUpRingDrawMatrix = TranslationMatrix * HealthPowerUpRingMatrix;
+            RofPowerUpRingDrawMatrix = TranslationMatrix * RofPowerUpRingMatrix;
+            BoostPowerUpRingDrawMatrix = TranslationMatrix * BoostPowerUpRingMatrix;
         }
 
         /// <summary>
@@ -146,17 +149,16 @@ namespace Avatar_Jetpack
                 if (Vector3.Distance(play.DesiredPosition,
                     HealthPosition) < 5)
                 {
-                    // Health is hidden only when there is damage to halve. With zero damage it
-                    // stays up and repeats this effect and message every frame the player is in
-                    // range.
-                    play.HealthCount = 3250;
+                    // Health is taken only when there is damage to halve. With zero damage it
+                    // stays up and nothing happens.
                     if (play.Damage > 0)
                     {
+                        play.HealthCount = 3250;
                         // Integer halving, for example 7 becomes 3. A damage of 1 becomes 0.
                         play.Damage = (ushort)(play.Damage / 2);
                         HealthActive = false;
+                        MainGame.networkManager.AddMessage("Damaged Reduced 50%", GlobalModelLibrary.BlueColor);
                     }
-                    MainGame.networkManager.AddMessage("Damaged Reduced 50%", GlobalModelLibrary.BlueColor);
                 }
             }
             if (RofActuallyActive)

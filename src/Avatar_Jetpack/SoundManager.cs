@@ -310,11 +310,11 @@ namespace Avatar_Jetpack
             if (Angle > MathHelper.Pi)
             {
                 Angle -= MathHelper.Pi;
-                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle); //figure out the pan direction
+                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
             }
             else
             {
-                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle); //figure out the pan direction
+                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
                 PanStrength *= -1;
 
             }
@@ -491,6 +491,12 @@ namespace Avatar_Jetpack
                         // completes to its target.
                         if (!SoundLoopFading)
                         {
+                            // The active loop is not playing at the start, nor after another map
+                            // chose it, so it is faded in first.
+                            if (SoundLoops[(int)ActiveLoop].State == SoundState.Stopped)
+                            {
+                                FadeInstance(ActiveLoop);
+                            }
                             switch (ActiveLoop)
                             {
                                 case SoundLoopType.Beach:
@@ -542,8 +548,11 @@ namespace Avatar_Jetpack
             }
             else
             {
-                // While inactive the current loop is silenced rather than stopped.
+                // While inactive the current loop is silenced rather than stopped; the fader
+                // raises it again once the manager is active.
                 SoundLoops[(int)ActiveLoop].Volume = 0;
+                SoundLoopFading = true;
+                InstanceChanged = true;
             }
         }
 

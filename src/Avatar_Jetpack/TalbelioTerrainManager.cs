@@ -187,8 +187,9 @@ namespace Avatar_Jetpack
         public float GetHeight(ref Vector3 Pos)
         {
             Vector3 Position = Pos;
-            // Returns the raw sample with no interpolation, indexed [Z, X] and clamped to 1..255.
-            float Height = heightData[(int)MathHelper.Clamp(Position.Z, 1, 255), (int)MathHelper.Clamp(Position.X, 1, 255)];
+            // Returns the raw sample of the grid point at or below the position, with no
+            // interpolation; grid points are 2 units apart.
+            float Height = heightData[(int)MathHelper.Clamp(Position.X / 2, 0, 127), (int)MathHelper.Clamp(Position.Z / 2, 0, 127)];
             return Height;
         }
         /// <summary>
@@ -202,18 +203,18 @@ namespace Avatar_Jetpack
             {
 
 
-                float ToX = Position.X - (int)(Position.X);
-                float ToZ = Position.Z - (int)(Position.Z);
-                // Blend amount is fractional X plus half fractional Z, so it ranges from 0 up to
-                // 1.5. At X=10.5, Z=20.4 it is 0.5 + 0.2 = 0.7, and the samples read are [5,10]
-                // and [6,11].
-                float toAdd = ToX + (ToZ / 2);
+                // Fractions of the 2-unit grid cell. At X=10.5, Z=20.4 they are 0.25 and 0.2, and
+                // the cell's corners are [5,10], [6,10], [5,11] and [6,11].
+                float ToX = Position.X / 2 - (int)(Position.X / 2);
+                float ToZ = Position.Z / 2 - (int)(Position.Z / 2);
 
 
                 float BottomLeft = heightData[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)];
-                float BottomRight = heightData[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
-                // Amounts above 1 extrapolate past BottomRight.
-                float Height = MathHelper.Lerp(BottomLeft, BottomRight, toAdd);
+                float BottomRight = heightData[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)];
+                float TopLeft = heightData[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
+                float TopRight = heightData[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
+                // The corners are blended along X, then along Z.
+                float Height = MathHelper.Lerp(MathHelper.Lerp(BottomLeft, BottomRight, ToX), MathHelper.Lerp(TopLeft, TopRight, ToX), ToZ);
                 return Height;
             }
             else
@@ -226,14 +227,13 @@ namespace Avatar_Jetpack
             // Same threshold and blend as GetAccurateHeight. Below it, Vector3.Zero is returned.
             if (Position.Y > -1)
             {
-                float ToX = Position.X - (int)(Position.X);
-                float ToZ = Position.Z - (int)(Position.Z);
-                float toAdd = ToX + (ToZ / 2);
+                float ToX = Position.X / 2 - (int)(Position.X / 2);
+                float ToZ = Position.Z / 2 - (int)(Position.Z / 2);
                 
-                LowV3 = NormalMap[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)];
-                HighV3 = NormalMap[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
+                LowV3 = Vector3.Lerp(NormalMap[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)], NormalMap[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)], ToX);
+                HighV3 = Vector3.Lerp(NormalMap[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)], NormalMap[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)], ToX);
                 // The lerped normal is not renormalized, so its length can be below 1.
-                outNormal = Vector3.Lerp(LowV3, HighV3, toAdd);
+                outNormal = Vector3.Lerp(LowV3, HighV3, ToZ);
                 return outNormal;
             }
             else
@@ -411,8 +411,8 @@ namespace Avatar_Jetpack
 
             // Copies the finished normals into NormalMap[x, y] for GetAccurateNormal, because the
             // GPU buffer cannot be read back.
-            for (int x = 0; x < terrainLength - 1; x++)
-                for (int y = 0; y < terrainWidth - 1; y++)
+            for (int x = 0; x < terrainLength; x++)
+                for (int y = 0; y < terrainWidth; y++)
                     NormalMap[y, x] = vertices[y + x * terrainWidth].Normal;
             return vertices;
         }

@@ -330,11 +330,11 @@ namespace Avatar_Jetpack
             {
                 ResetPos = true;
             }
-            // The collision test uses the bot's current sphere, or a unit sphere at the origin
-            // when there is none.
-            BoundingSphere CheckSphere = new BoundingSphere(Vector3.Zero, 1);
+            // The collision test uses a sphere at the new waypoint, of the bot's radius, or of
+            // radius 1 when there is no bot.
+            BoundingSphere CheckSphere = new BoundingSphere(TargetPos, 1);
             if (Balloons.Count > 0)
-                CheckSphere = Balloons[0];
+                CheckSphere = new BoundingSphere(TargetPos, Balloons[0].Radius);
             Vector3 Zero = Vector3.Zero;
             if (MainGame.ActiveMap.CheckBalloonCollision(ref CheckSphere.Center, ref Zero))
             {

@@ -272,9 +272,8 @@ namespace Avatar_Jetpack
         {
             for (int i = 0; i < NoRocketCubes.Count; i++)
             {
-                // Only Intersects counts. A sphere lying wholly inside a cube returns Contains and
-                // is not reported.
-                if (NoRocketCubes[i].Contains(Bounds) == ContainmentType.Intersects)
+                // A sphere touching a cube or lying wholly inside it is reported.
+                if (NoRocketCubes[i].Contains(Bounds) != ContainmentType.Disjoint)
                 {
                     return true;
                 }

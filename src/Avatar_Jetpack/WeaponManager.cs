@@ -207,11 +207,10 @@ namespace Avatar_Jetpack
             {
                 Rockets[i].Update();
                 MainGame.particleManager.AddMissileSmoke(ref Rockets[i].Position);
-                // Removing inside a forward loop skips the rocket that moves into slot i until the
-                // next frame. That rocket has already been updated, so it only means a removal
-                // happens late.
+                // The index steps back after a removal, so the rocket that moves into slot i is
+                // updated in this frame too.
                 if (Rockets[i].LifeTime < 0)
-                    Rockets.RemoveAt(i);
+                    Rockets.RemoveAt(i--);
             }
 
             
@@ -402,7 +401,7 @@ namespace Avatar_Jetpack
             for (int i = 0; i < MainGame.BalloonManager.Balloons.Count; i++)
             {
 
-                if (MainGame.ActiveGame.Players[i].PRS.Position != Pos)
+                if (MainGame.BalloonManager.Balloons[i].Center != Pos)
                 {
                     TargetBounds.Center = MainGame.BalloonManager.Balloons[i].Center;
                     // The hit sphere is the distance minus 5, kept between 5 and 40. For example,
