@@ -209,10 +209,12 @@ namespace Avatar_Jetpack
                 float ToZ = Position.Z / 2 - (int)(Position.Z / 2);
 
 
-                float BottomLeft = heightData[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)];
-                float BottomRight = heightData[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)];
-                float TopLeft = heightData[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
-                float TopRight = heightData[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)];
+                int Left = (int)MathHelper.Clamp((Position.X) / 2, 0, 127), Right = (int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127);
+                int Bottom = (int)MathHelper.Clamp((Position.Z) / 2, 0, 127), Top = (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127);
+                float BottomLeft = heightData[Left, Bottom];
+                float BottomRight = heightData[Right, Bottom];
+                float TopLeft = heightData[Left, Top];
+                float TopRight = heightData[Right, Top];
                 // The corners are blended along X, then along Z.
                 float Height = MathHelper.Lerp(MathHelper.Lerp(BottomLeft, BottomRight, ToX), MathHelper.Lerp(TopLeft, TopRight, ToX), ToZ);
                 return Height;
@@ -230,8 +232,10 @@ namespace Avatar_Jetpack
                 float ToX = Position.X / 2 - (int)(Position.X / 2);
                 float ToZ = Position.Z / 2 - (int)(Position.Z / 2);
                 
-                LowV3 = Vector3.Lerp(NormalMap[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)], NormalMap[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2, 0, 127)], ToX);
-                HighV3 = Vector3.Lerp(NormalMap[(int)MathHelper.Clamp((Position.X) / 2, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)], NormalMap[(int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127), (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127)], ToX);
+                int Left = (int)MathHelper.Clamp((Position.X) / 2, 0, 127), Right = (int)MathHelper.Clamp((Position.X) / 2 + 1, 0, 127);
+                int Bottom = (int)MathHelper.Clamp((Position.Z) / 2, 0, 127), Top = (int)MathHelper.Clamp((Position.Z) / 2 + 1, 0, 127);
+                LowV3 = Vector3.Lerp(NormalMap[Left, Bottom], NormalMap[Right, Bottom], ToX);
+                HighV3 = Vector3.Lerp(NormalMap[Left, Top], NormalMap[Right, Top], ToX);
                 // The lerped normal is not renormalized, so its length can be below 1.
                 outNormal = Vector3.Lerp(LowV3, HighV3, ToZ);
                 return outNormal;
