@@ -259,7 +259,7 @@ namespace AvatarHotDog
             BonesTransformedToWorldSpace.Clear();
 
             //Loads List so its complete
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 BonesTransformedToWorldSpace.Add(Matrix.Identity);
                 BonesToDraw.Add(Matrix.Identity);

@@ -24,8 +24,8 @@ namespace Avatar_Jetpack
 
 		public BoundingFrustum Frustum;
 
-        public float cameraArc = -1.8669f;
-        public float cameraRotation = 3.133f;
+        public float cameraArc = CameraDefaultArc;
+        public float cameraRotation = CameraDefaultRotation;
         float lastCameraArc;
         bool Moving = false;
         bool UnderGroundLast = false;
@@ -35,7 +35,7 @@ namespace Avatar_Jetpack
 
         public bool ToClose = false;
 
-        public float cameraDistance = 5;
+        public float cameraDistance = CameraDefaultDistance;
 
         Vector3 LastPos;
 
@@ -266,7 +266,7 @@ namespace Avatar_Jetpack
             cameraStats.Add(new CameraStats(9f,                              50f,       -1.22f,      .005f   ,  0f  , 0));
             cameraStats.Add(new CameraStats(.10f,                           100f,      -6.22f,      -.0012f   , 0f  , 1));
             cameraStats.Add(new CameraStats(2f,                             120f,      -1.22f,      -.01f   ,  0f  , 1));
-            cameraStats.Add(new CameraStats(3.1415927f,                     220f,      0,          -.01f   ,   0f  , 3));
+            cameraStats.Add(new CameraStats(MathHelper.Pi,                  220f,      0,          -.01f   ,   0f  , 3));
             cameraStats.Add(new CameraStats(CameraDefaultRotation,     150,      -.936f,      .008f   ,  0f  , 3));
         }
         private float cameraMenuYOffset = 0f;

@@ -26,8 +26,8 @@ namespace Avatar_Jetpack
         /// There are 10,000,000 ticks per second: Time is 166,666 ticks (about 1/60 s) and HalfTime
         /// is 83,333 ticks, so Fly plays at half speed.
         /// </summary>
-        TimeSpan HalfTime = new TimeSpan(10000000 / 60 / 2);
-        TimeSpan Time = new TimeSpan(10000000 / 60);
+        TimeSpan HalfTime = new TimeSpan(TimeSpan.TicksPerSecond / 60 / 2);
+        TimeSpan Time = new TimeSpan(TimeSpan.TicksPerSecond / 60);
 
         public void Load(ContentManager Content)
         {

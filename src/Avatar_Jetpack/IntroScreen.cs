@@ -191,7 +191,7 @@ namespace Avatar_Jetpack
             if (Game1.EverythingLoaded && TextDrawIndex > 8)
                 Sprite.Draw(PressStart, Vector2.Zero, Color.White);
             else
-                Sprite.DrawString(Font, TextsToDraw[TextDrawIndex], new Vector2(640 - TextsToDraw[TextDrawIndex].Length * 10, 590), Color.White, 0, Vector2.Zero, .5f, new SpriteEffects(), 0);
+                Sprite.DrawString(Font, TextsToDraw[TextDrawIndex], new Vector2(640 - TextsToDraw[TextDrawIndex].Length * 10, 590), Color.White, 0, Vector2.Zero, .5f, SpriteEffects.None, 0);
             Sprite.End();
             
         }

@@ -18,7 +18,7 @@ namespace Avatar_Jetpack
         private Model skyboxMesh;
 
         public Vector3 myPosition= new Vector3(0,-20,0);
-        public Quaternion myRotation = new Quaternion(0,0,0,1);
+        public Quaternion myRotation = Quaternion.Identity;
         public Vector3 myScale = new Vector3(55,55,55);
 
         public AvatarCamera Cam;

@@ -69,7 +69,7 @@ namespace Avatar_Jetpack
 
             // BowBonesToWorldSpace indexes these lists up to AvatarRenderer.BoneCount, so they
             // must hold at least that many entries.
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 BonesTransformedToWorldSpace.Add(Matrix.Identity);
                 BonesToDraw.Add(Matrix.Identity);

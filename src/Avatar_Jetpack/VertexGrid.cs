@@ -62,7 +62,7 @@ namespace Avatar_Jetpack
             VPCList = new List<VertexPositionColor>();
 
             //center grid
-            GenerateGrid(new Vector3(128, 60f, 128), 256, 256, 32, 32, BlueColor);
+            GenerateGrid(CenterPos, 256, 256, 32, 32, BlueColor);
 
             //sets panel heights
             float height = 70f;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 
 namespace CustomAvatarAnimation
 {
@@ -19,7 +20,7 @@ namespace CustomAvatarAnimation
         /// <summary>
         /// The 71 bones' transforms at CurrentPosition.
         /// </summary>
-        public Matrix[] BoneTransforms = new Matrix[71];
+        public Matrix[] BoneTransforms = new Matrix[AvatarRenderer.BoneCount];
 
         TimeSpan Length;
         List<Keyframe> Keyframes;

@@ -46,7 +46,7 @@ namespace VolumetricCloudsSample.VolumetricClouds
 
             myPosition = Vector3.Zero;
             myScale = Vector3.One;
-            myRotation = new Quaternion(0, 0, 0, 1);           
+            myRotation = Quaternion.Identity;           
             
             partCount = particleCount;
             particleColor = Color.White;
