@@ -1380,7 +1380,7 @@ namespace AvatarHotDog
         {
             // Colour fades from cyan toward red as fuel drops. Below about 15% fuel (byte < 40) it
             // blinks between cyan and the fuel colour on a 21-frame cycle.
-            ColorByte = (byte)((float)Math.Max(JetpackFuel, 0) / (float)JetpackMaxFuel * 255);
+            ColorByte = (byte)((float)Math.Max(JetpackFuel, 0) / JetpackMaxFuel * 255);
             if (ColorByte < 40)
             {
                 if (ColorCount++ > 10)
@@ -1391,9 +1391,9 @@ namespace AvatarHotDog
                 }
                 else
                 {
-                    JetpackColor.G = (byte)(255);
-                    JetpackColor.B = (byte)(255);
-                    JetpackColor.R = (byte)(00);
+                    JetpackColor.G = 255;
+                    JetpackColor.B = 255;
+                    JetpackColor.R = 0;
                 }
                 if (ColorCount > 20)
                     ColorCount = 0;

@@ -25,7 +25,7 @@ namespace AvatarHotDog
                     if (random.Next(1000) / 100f < frequency)
                     {
                         Vector3 location = new Vector3(x + (float)random.NextDouble(), 0, y + (float)random.NextDouble());
-                        location.Y = (float)terrain.GetAccurateHeight(ref location);
+                        location.Y = terrain.GetAccurateHeight(ref location);
                         if (location.Y > 1 && Vector3.Distance(new Vector3(location.X, 0, location.Z), new Vector3(132, 0, 132)) < 40)
                             GrassListGrid[x / 8, y / 8].Add(location);
                     }

@@ -104,13 +104,13 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                                     float r1 = (float)random.Next(1000) / 1000;
                                     float r2 = (float)random.Next(1000) / 1000;
 
-                                    Vector3 p1 = new Vector3((float)x + r1, 0f, (float)y + r2);
-                                    float h1 = (float)terrain.GetAccurateHeight(ref p1);
+                                    Vector3 p1 = new Vector3(x + r1, 0f, y + r2);
+                                    float h1 = terrain.GetAccurateHeight(ref p1);
                                     Vector3 p2 = new Vector3(p1.X + 1f, 0f, p1.Z + 1f);
-                                    float h2 = (float)terrain.GetAccurateHeight(ref p2);
+                                    float h2 = terrain.GetAccurateHeight(ref p2);
                                     // Uses the lower of the two heights so the base does not hang
                                     // above the downhill side.
-                                    p1.Y = (float)Math.Min(h1, h2);
+                                    p1.Y = Math.Min(h1, h2);
                                     list.Add(p1);
                                 }
                             }
@@ -141,7 +141,7 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                     if (rnd < frequency)
                     {
                         Vector3 location2 = new Vector3(x, 0, y);
-                        location2.Y = (float)terrain.GetAccurateHeight(ref location2);
+                        location2.Y = terrain.GetAccurateHeight(ref location2);
                         // Positions stay on whole units, so ConvertTreesToGrid gets integer X and
                         // Z from 1 to 255.
                         if (location2.Y > 1)
@@ -184,7 +184,7 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                     {
 
                         Vector3 location2 = new Vector3(x + (random.Next(-100, 100) / 100f), 0, y + (random.Next(-100, 100) / 100f));
-                        location2.Y = (float)terrain.GetAccurateHeight(ref location2);
+                        location2.Y = terrain.GetAccurateHeight(ref location2);
                         if (location2.Y > 1)
                         {
                             // Grass stays within 30 units of (132, 132), inside the 40-unit tree

@@ -32,7 +32,7 @@ namespace Avatar_Jetpack
         public static FadeTransition transition;
         public static SoundManager soundManager;
 
-        public static Stack<GameScreen> GameScreenStack = new Stack<GameScreen>() { };
+        public static Stack<GameScreen> GameScreenStack = new Stack<GameScreen>();
         // Threading
         public static ThreadPoolComponent multiThreading;
         public static bool EverythingLoaded = false;

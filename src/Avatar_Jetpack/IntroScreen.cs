@@ -110,7 +110,7 @@ namespace Avatar_Jetpack
                                 Game1.GameHelper.FirstPlayerIndex = i;
                                 // A fresh stack discards any earlier menu history before entering
                                 // the main menu.
-                                MenuScreen.MenuScreenStack = new Stack<GameScreen>() as Stack<GameScreen>;
+                                MenuScreen.MenuScreenStack = new Stack<GameScreen>();
                                 MenuScreen.ChangeScreen(MenuScreen.MMScreen);
                                 FadeTransition.Activate(Game1.MainMenuScreen);
                                 IsSignedIn = true;
@@ -137,7 +137,7 @@ namespace Avatar_Jetpack
                             // Without online rights the player still enters the menu with a random
                             // avatar and no gamer, for practice play.
                             Game1.GameHelper.FirstPlayerIndex = i;
-                            MenuScreen.MenuScreenStack = new Stack<GameScreen>() as Stack<GameScreen>;
+                            MenuScreen.MenuScreenStack = new Stack<GameScreen>();
                             MenuScreen.ChangeScreen(MenuScreen.MMScreen);
                             FadeTransition.Activate(Game1.MainMenuScreen);
                             Game1.HSManager.InitilizeHSCompotent(Game1.game);

@@ -137,7 +137,7 @@ namespace Avatar_Jetpack
             refractionPlan2 = CreatePlane(waterHeight - 1, new Vector3(0, -1, 0), true, Cam);
 
             Game1.graphics.GraphicsDevice.SetRenderTarget(refractionRenderTraget);
-            Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.Target |
+            Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target |
                                                 ClearOptions.DepthBuffer, new Color(0.067f, 0.194f, 0.213f), 1.0f, 0);
             // Max keeps, per channel, the larger of the terrain colour and the cleared colour.
             Game1.graphics.GraphicsDevice.BlendState = new BlendState { ColorBlendFunction = BlendFunction.Max, AlphaBlendFunction = BlendFunction.Max };
@@ -162,7 +162,7 @@ namespace Avatar_Jetpack
             Game1.graphics.GraphicsDevice.SetRenderTarget(reflectionRenderTarget);
 
             //We can call clear when we want to
-            Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.Target |
+            Game1.graphics.GraphicsDevice.Clear(ClearOptions.Target |
                                                 ClearOptions.DepthBuffer, Color.White, 1.0f, 0);
 
             MainGame.ActiveMap.GameSky.Draw(gameTime, Cam);

@@ -310,11 +310,11 @@ namespace Avatar_Jetpack
             if (Angle > MathHelper.Pi)
             {
                 Angle -= MathHelper.Pi;
-                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
+                PanStrength = 1.0f - Math.Abs(MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
             }
             else
             {
-                PanStrength = 1.0f - (float)Math.Abs((float)MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
+                PanStrength = 1.0f - Math.Abs(MathHelper.PiOver2 - Angle) / MathHelper.PiOver2; //figure out the pan direction
                 PanStrength *= -1;
 
             }

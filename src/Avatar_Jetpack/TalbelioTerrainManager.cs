@@ -319,9 +319,9 @@ namespace Avatar_Jetpack
                     terrainVertices[x + y * terrainWidth].Position
                       = new Vector3(x * 2, heightData[x, y], y * 2);
                     terrainVertices[x + y * terrainWidth].TextureCoordinate.X
-                      = (float)x / 55f;
+                      = x / 55f;
                     terrainVertices[x + y * terrainWidth].TextureCoordinate.Y
-                      = (float)y / 55f;
+                      = y / 55f;
                     
                     // Each weight is a triangular band around heights 0, 15, 30 and 46, with
                     // half-widths 9, 10, 9 and 10. Every height in 0..55 falls inside at least one

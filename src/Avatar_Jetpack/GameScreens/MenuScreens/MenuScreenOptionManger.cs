@@ -140,8 +140,8 @@ namespace Avatar_Jetpack.GameScreens.MenuScreens
                 {
                     // Drawn twice, black offset by one pixel then white, to give the text a drop
                     // shadow.
-                    sprite.DrawString(Font, MenuOptionParameters[I], InitialPosition + (float)I * YSpace + Vector2.One, Color.Black, 0, Vector2.Zero, .4f, SpriteEffects.None, 0);
-                    sprite.DrawString(Font, MenuOptionParameters[I], InitialPosition + (float)I * YSpace, Color.White, 0, Vector2.Zero, .4f, SpriteEffects.None, 0);
+                    sprite.DrawString(Font, MenuOptionParameters[I], InitialPosition + I * YSpace + Vector2.One, Color.Black, 0, Vector2.Zero, .4f, SpriteEffects.None, 0);
+                    sprite.DrawString(Font, MenuOptionParameters[I], InitialPosition + I * YSpace, Color.White, 0, Vector2.Zero, .4f, SpriteEffects.None, 0);
                 }
             }
         }
