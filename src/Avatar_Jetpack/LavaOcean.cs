@@ -266,8 +266,7 @@ namespace Avatar_Jetpack
                 //set up to draw quad
                 Game1.graphics.GraphicsDevice.SetVertexBuffer(waterVertexBuffer);
                 // The buffer holds 6 vertices, which gives 2 triangles.
-                int weverTimestwo = waterVertexBuffer.VertexCount;
-                Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, weverTimestwo / 3);
+                Game1.graphics.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, waterVertexBuffer.VertexCount / 3);
             }
         }
         #endregion

@@ -40,9 +40,7 @@ namespace Avatar_Jetpack
             vertexGrid = new VertexGrid();
 
 
-            List<BoundingBox> Boxes = new List<BoundingBox>();
-
-            Boxes = new List<BoundingBox>(vertexGrid.Bounds);
+            List<BoundingBox> Boxes = new List<BoundingBox>(vertexGrid.Bounds);
 
             List<BoundingBS> Balls = new List<BoundingBS>();
             List<BoundingSphere> Spheres = new List<BoundingSphere>();

@@ -186,10 +186,9 @@ namespace Avatar_Jetpack
         /// </summary>
         public float GetHeight(ref Vector3 Pos)
         {
-            Vector3 Position = Pos;
             // Returns the raw sample of the grid point at or below the position, with no
             // interpolation; grid points are 2 units apart.
-            float Height = heightData[(int)MathHelper.Clamp(Position.X / 2, 0, 127), (int)MathHelper.Clamp(Position.Z / 2, 0, 127)];
+            float Height = heightData[(int)MathHelper.Clamp(Pos.X / 2, 0, 127), (int)MathHelper.Clamp(Pos.Z / 2, 0, 127)];
             return Height;
         }
         /// <summary>

@@ -122,7 +122,6 @@ namespace Avatar_Jetpack
                 Target.Y = rand.Next(100, 180);
                 Balloons = new List<BoundingSphere>();
                 Balloons.Add(new BoundingSphere(Target, 2));
-                BoundingSphere CheckSphere = new BoundingSphere(Balloons[0].Center, 10);
             }
             else
             {
@@ -225,7 +224,6 @@ namespace Avatar_Jetpack
             else
             {
                 Vector3 FireDirection = new Vector3(0, -10, 0);
-                Vector3 Direction = Balloons[0].Center;
                 MainGame.particleManager.AddJetPackSmoke(ref JetPackSmokePosition, ref FireDirection);
             }
         }

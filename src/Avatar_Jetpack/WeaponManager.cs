@@ -390,10 +390,6 @@ namespace Avatar_Jetpack
         public void FireRocketAtBalloon(ref Vector3 Pos, ref Vector3 Dir)
         {
             int indexoftarget = -1;
-            float TargetDistance = 200f;
-            Vector3 TargetPosition = Vector3.Zero;
-
-            TargetPosition = Pos + (Dir * 10);
 
             Game1.soundManager.RocketFire();
             RocketRay = new Ray(Pos, Dir);
@@ -430,11 +426,6 @@ namespace Avatar_Jetpack
         public void FireMonoRocket(ref Vector3 Pos, ref Vector3 Dir, short fireindex)
         {
             int indexoftarget = -1;
-            float TargetDistance = 200f;
-            Vector3 TargetPosition = Vector3.Zero;
-
-
-            TargetPosition = Pos + (Dir * 15);
 
             Game1.soundManager.RocketFire();
             RocketRay = new Ray(Pos, Dir);

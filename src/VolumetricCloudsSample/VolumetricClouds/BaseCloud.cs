@@ -72,8 +72,6 @@ namespace VolumetricCloudsSample.VolumetricClouds
         {
             m_sprites = new ParticleVertex[partCount];
 
-            float CloudAltitude = volume.Max.Y;
-
             for (int i = 0; i < m_sprites.Length; i++)
             {
                 float x = MathHelper.Lerp(volume.Min.X, volume.Max.X, (float)rnd.NextDouble());

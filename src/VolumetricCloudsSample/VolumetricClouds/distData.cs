@@ -43,7 +43,7 @@ namespace VolumetricCloudsSample.VolumetricClouds
         {
             Vector3 v = v2 - v1;
             float len = v.Length();
-            return len = len * len;
+            return len * len;
         }
     }
 
