@@ -133,21 +133,20 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
             for (int x = 1; x < 256; x++)
                 for (int y = 1; y < 256; y++)
                 {
-                    Vector3 location = new Vector3(x, 0, y);
                     // Values run from 0.00 to 99.99, so a frequency of 1 gives about a 1% chance
                     // per spot.
                     float rnd = random.Next(10000) / 100f;
 
                     if (rnd < frequency)
                     {
-                        Vector3 location2 = new Vector3(x, 0, y);
-                        location2.Y = terrain.GetAccurateHeight(ref location2);
+                        Vector3 location = new Vector3(x, 0, y);
+                        location.Y = terrain.GetAccurateHeight(ref location);
                         // Positions stay on whole units, so ConvertTreesToGrid gets integer X and
                         // Z from 1 to 255.
-                        if (location2.Y > 1)
+                        if (location.Y > 1)
                         {
                             // Keeps trees within 40 units of (132, 132), measured flat.
-                            if (Vector3.Distance(new Vector3(location2.X, 0, location2.Z), new Vector3(132, 0, 132)) < 40)
+                            if (Vector3.Distance(new Vector3(location.X, 0, location.Z), new Vector3(132, 0, 132)) < 40)
                             {
                                 // Once maxTrees is reached, every later spot in the scan is
                                 // dropped. With many candidates the trees therefore gather at
@@ -155,10 +154,10 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                                 if (i < maxTrees)
                                 {
                                     i++;
-                                    list.Add(location2);
+                                    list.Add(location);
                                     // A copy of each accepted position, kept for the shadow
                                     // billboard buffer.
-                                    ShadowTreeList.Add(new Vector3(location2.X, location2.Y, location2.Z));
+                                    ShadowTreeList.Add(new Vector3(location.X, location.Y, location.Z));
                                 }
                             }
                         }
@@ -175,7 +174,6 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
             for (int x = 1; x < 256; x++)
                 for (int y = 1; y < 256; y++)
                 {
-                    Vector3 location = new Vector3(x, 0, y);
                     // Values run from 0.00 to 59.99, so a frequency of 1 gives about a 1 in 60
                     // chance per spot.
                     float rnd = random.Next(6000) / 100f;
@@ -183,14 +181,14 @@ public List<Vector3>[,] TreeListGrid = new List<Vector3>[8,8];
                     if (rnd < frequency)
                     {
 
-                        Vector3 location2 = new Vector3(x + (random.Next(-100, 100) / 100f), 0, y + (random.Next(-100, 100) / 100f));
-                        location2.Y = terrain.GetAccurateHeight(ref location2);
-                        if (location2.Y > 1)
+                        Vector3 location = new Vector3(x + (random.Next(-100, 100) / 100f), 0, y + (random.Next(-100, 100) / 100f));
+                        location.Y = terrain.GetAccurateHeight(ref location);
+                        if (location.Y > 1)
                         {
                             // Grass stays within 30 units of (132, 132), inside the 40-unit tree
                             // circle.
-                            if (Vector3.Distance(new Vector3(location2.X, 0, location2.Z), new Vector3(132, 0, 132)) < 30)
-                                    list.Add(location2);
+                            if (Vector3.Distance(new Vector3(location.X, 0, location.Z), new Vector3(132, 0, 132)) < 30)
+                                    list.Add(location);
                         }
                     }
                 }
