@@ -13,8 +13,8 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     public enum AvatarBone
     {
-        LeftHip = 2,
-        RightHip = 3,
+        HipLeft = 2,
+        HipRight = 3,
         LegLeftUpper = 6,
         LegRightUpper = 7
     }

@@ -18,7 +18,7 @@ namespace AvatarHotDog
 {
     public class AvatarPlayer
     {
-        #region Array Of Menu Borders
+        #region Jetpack Fuel
         public static int JetpackMaxFuel = 1200;
         #endregion
 
@@ -33,7 +33,7 @@ namespace AvatarHotDog
         static Vector2 SongPos = new Vector2(950, 450);
         #endregion
 
-        #region Animation Array
+        #region Animation State
         public enum AimationState { RunForward, RunBackward, WalkForward, WalkBackward, StrafeLeft, StrafeRight, Flying, Jump, Standing, Punch, Celebrate }
         public AimationState CurrentAnimation = AimationState.Flying;
         #endregion
@@ -435,7 +435,7 @@ namespace AvatarHotDog
                         break;
                 }
 
-                BowBonesToWorldSpace(Renderer, BonesToDraw, BonesTransformedToWorldSpace);
+                BonesToWorldSpace(Renderer, BonesToDraw, BonesTransformedToWorldSpace);
                 // Index 5 is the bone the jetpack hangs from. The smoke is emitted from half a
                 // unit below that attachment point.
                 JetPackDrawMatrix = JetPackMatrix * BonesTransformedToWorldSpace[5];
@@ -882,22 +882,22 @@ namespace AvatarHotDog
             for (int iteration = 0; iteration < MainGame.ActiveGame.Players.Count; iteration++)
             {
                 int KillCount = 0;
-                int TempCount = 0;
+                int LeaderIndex = 0;
 
                 for (int i = 0; i < PlayersLeft.Count; i++)
                 {
                     if (MainGame.ActiveGame.Players[PlayersLeft[i]].Kills > KillCount)
                     {
                         KillCount = MainGame.ActiveGame.Players[PlayersLeft[i]].Kills;
-                        TempCount = i;
+                        LeaderIndex = i;
                     }
                 }
-                GameOverStrings.Add(MainGame.ActiveGame.Players[PlayersLeft[TempCount]].GamerTag + " " + MainGame.ActiveGame.Players[PlayersLeft[TempCount]].Kills.ToString() + " PTS " + MainGame.ActiveGame.Players[PlayersLeft[TempCount]].Deaths.ToString() + " Deaths");
+                GameOverStrings.Add(MainGame.ActiveGame.Players[PlayersLeft[LeaderIndex]].GamerTag + " " + MainGame.ActiveGame.Players[PlayersLeft[LeaderIndex]].Kills.ToString() + " PTS " + MainGame.ActiveGame.Players[PlayersLeft[LeaderIndex]].Deaths.ToString() + " Deaths");
                 if (PlayersLeft.Count == MainGame.ActiveGame.Players.Count)
                 {
-                    MainGame.ActiveGame.Players[PlayersLeft[TempCount]].Champion = true;
+                    MainGame.ActiveGame.Players[PlayersLeft[LeaderIndex]].Champion = true;
                 }
-                PlayersLeft.RemoveAt(TempCount);
+                PlayersLeft.RemoveAt(LeaderIndex);
             }
         }
 
@@ -1489,9 +1489,9 @@ namespace AvatarHotDog
         /// True only on the frame a button goes down. GS and LGS are swapped in UpdateInput, so the
         /// input must be updated exactly once per frame.
         /// </summary>
-        public bool CheckInput(Buttons butt)
+        public bool CheckInput(Buttons button)
         {
-            return GS.IsButtonDown(butt) && LGS.IsButtonUp(butt);
+            return GS.IsButtonDown(button) && LGS.IsButtonUp(button);
         }
         public void UpdateInput()
         {
@@ -1538,10 +1538,10 @@ namespace AvatarHotDog
         /// parentWorld, and a root bone (parent -1) uses renderer.World. A child reads its parent's
         /// result from the same pass, so the bones must be processed in parent-first order.
         /// </summary>
-        static void BowBonesToWorldSpace(AvatarRenderer renderer, List<Matrix> TransformsToUpdate, List<Matrix> boneToUpdate)
+        static void BonesToWorldSpace(AvatarRenderer renderer, List<Matrix> localTransforms, List<Matrix> boneToUpdate)
         {
             IList<Matrix> bindPose = renderer.BindPose;
-            IList<Matrix> boneTransforms = TransformsToUpdate;
+            IList<Matrix> boneTransforms = localTransforms;
             IList<int> parentBones = renderer.ParentBones;
 
             // We bones are ordered such that parent bones precede their

@@ -26,7 +26,7 @@ namespace Avatar_Jetpack
         RenderTarget2D reflectionRenderTarget;
         RenderTarget2D refractionRenderTraget;
         Texture2D refractionMap;
-        Texture2D WaterTexturetemp;
+        Texture2D LavaTexture;
 
         float time = 0;
         float waterHeight = 0;
@@ -61,7 +61,7 @@ namespace Avatar_Jetpack
             waterBumpMap = Content.Load<Texture2D>("Ocean/waterbump");
 
             WaterEffect = Content.Load<Effect>("Ocean/Lava4Effects");
-            WaterTexturetemp = Content.Load<Texture2D>("Ocean/lava");
+            LavaTexture = Content.Load<Texture2D>("Ocean/lava");
 
             waterMatrix = Matrix.Identity;
 
@@ -246,7 +246,7 @@ namespace Avatar_Jetpack
             WaterEffect.Parameters["FogDistance"].SetValue(500);
             WaterEffect.Parameters["xWorld"].SetValue(waterMatrix);
             // xReflectionMap receives the lava colour texture.
-            WaterEffect.Parameters["xReflectionMap"].SetValue(WaterTexturetemp);
+            WaterEffect.Parameters["xReflectionMap"].SetValue(LavaTexture);
         }
 
         //Draw the water with the effect

@@ -18,7 +18,7 @@ namespace Avatar_Jetpack
         Vector2 Position;
         float Rotation;
         Vector2 Direction,Origin;
-        float Speed;
+        float DeadZone;
         /// <summary>
         /// Counts update calls with a fire input held; a shot spawns once it passes 10, so about
         /// one shot per 12 such calls.
@@ -38,7 +38,7 @@ namespace Avatar_Jetpack
             ShotOrigin = new Vector2(ShotTexture.Width / 2, ShotTexture.Height / 2);
             Position = new Vector2(300,300);
             Direction = new Vector2(0,1);
-            Speed = 0.5f;
+            DeadZone = 0.5f;
         }
 
         public void Update()
@@ -48,13 +48,13 @@ namespace Avatar_Jetpack
                 // Left stick wins over right for the same pad; Y is negated because stick up is
                 // positive while screen Y grows downward. A stick pushed past the dead zone moves
                 // the player 3 times its direction per update, slower than its shots.
-                if (GamePad.GetState(i).ThumbSticks.Left.Length() > Speed)
+                if (GamePad.GetState(i).ThumbSticks.Left.Length() > DeadZone)
                 {
                     Direction.X = GamePad.GetState(i).ThumbSticks.Left.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Left.Y;
                     Position += Direction * 3;
                 }
-                else if (GamePad.GetState(i).ThumbSticks.Right.Length() > Speed)
+                else if (GamePad.GetState(i).ThumbSticks.Right.Length() > DeadZone)
                 {
                     Direction.X = GamePad.GetState(i).ThumbSticks.Right.X;
                     Direction.Y = -GamePad.GetState(i).ThumbSticks.Right.Y;

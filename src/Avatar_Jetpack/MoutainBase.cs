@@ -103,51 +103,51 @@ namespace Avatar_Jetpack
                 // Faces are numbered 1 to 6 in the order -X, +X, -Y, +Y, -Z, +Z, and the switch
                 // below relies on that order.
                 int plane = 0;
-                int fakecount = 0;
+                int face = 0;
                 float Dist = Math.Abs(PlayerPosition.X - min.X);
-                fakecount++;
+                face++;
                 // The strict less-than means a tie keeps the face that was checked first.
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
                 Dist = Math.Abs(PlayerPosition.X - max.X);
-                fakecount++;
+                face++;
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
 
                 Dist = Math.Abs(PlayerPosition.Y - min.Y);
-                fakecount++;
+                face++;
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
                 Dist = Math.Abs(PlayerPosition.Y - max.Y);
-                fakecount++;
+                face++;
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
 
                 Dist = Math.Abs(PlayerPosition.Z- min.Z);
-                fakecount++;
+                face++;
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
                 Dist = Math.Abs(PlayerPosition.Z - max.Z);
-                fakecount++;
+                face++;
                 if (Dist < dist)
                 {
                     dist = Dist;
-                    plane = fakecount;
+                    plane = face;
                 }
                 // Leaves a 0.25-unit gap outside the chosen face, so the player does not stay in
                 // contact with it.

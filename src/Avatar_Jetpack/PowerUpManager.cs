@@ -31,7 +31,7 @@ namespace Avatar_Jetpack
         Matrix HealthPowerUpRingMatrix;
         Matrix RofPowerUpRingMatrix;
         Matrix BoostPowerUpRingMatrix;
-        Matrix TranslationMatrix;
+        Matrix SpinMatrix;
 
         float RotationAngle = 0;
 
@@ -80,10 +80,10 @@ namespace Avatar_Jetpack
         public void UpdateMenu()
         {
             // Adds 0.05 radians per call, so one full turn takes about 126 calls.
-            TranslationMatrix = Matrix.CreateRotationY(MathHelper.WrapAngle(RotationAngle += .05f));
-            HealthPowerUpRingDrawMatrix = TranslationMatrix * HealthPowerUpRingMatrix;
-            RofPowerUpRingDrawMatrix = TranslationMatrix * RofPowerUpRingMatrix;
-            BoostPowerUpRingDrawMatrix = TranslationMatrix * BoostPowerUpRingMatrix;
+            SpinMatrix = Matrix.CreateRotationY(MathHelper.WrapAngle(RotationAngle += .05f));
+            HealthPowerUpRingDrawMatrix = SpinMatrix * HealthPowerUpRingMatrix;
+            RofPowerUpRingDrawMatrix = SpinMatrix * RofPowerUpRingMatrix;
+            BoostPowerUpRingDrawMatrix = SpinMatrix * BoostPowerUpRingMatrix;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Avatar_Jetpack
         /// </summary>
         public void Update(AvatarPlayer play)
         {
-            TranslationMatrix = Matrix.CreateRotationY(MathHelper.WrapAngle(RotationAngle += .05f));
+            SpinMatrix = Matrix.CreateRotationY(MathHelper.WrapAngle(RotationAngle += .05f));
             #region PowerUpHandle
             // A pick-up clears its static flag in the same frame. On the next call this branch
             // hides it and zeroes its counter.
@@ -143,7 +143,7 @@ namespace Avatar_Jetpack
             BoostActive = true;
             if (HealthActuallyActive)
             {
-                HealthPowerUpRingDrawMatrix = TranslationMatrix * HealthPowerUpRingMatrix;
+                HealthPowerUpRingDrawMatrix = SpinMatrix * HealthPowerUpRingMatrix;
                 // The player must be within 5 units of the pick-up's centre. The same radius is
                 // used for all three.
                 if (Vector3.Distance(play.DesiredPosition,
@@ -163,7 +163,7 @@ namespace Avatar_Jetpack
             }
             if (RofActuallyActive)
             {
-                RofPowerUpRingDrawMatrix = TranslationMatrix * RofPowerUpRingMatrix;
+                RofPowerUpRingDrawMatrix = SpinMatrix * RofPowerUpRingMatrix;
                 if (Vector3.Distance(play.DesiredPosition,
                     ROFPosition) < 5)
                 {
@@ -174,7 +174,7 @@ namespace Avatar_Jetpack
             }
             if (BoostActuallyActive)
             {
-                BoostPowerUpRingDrawMatrix = TranslationMatrix * BoostPowerUpRingMatrix;
+                BoostPowerUpRingDrawMatrix = SpinMatrix * BoostPowerUpRingMatrix;
                 if (Vector3.Distance(play.DesiredPosition,
                     BoostPosition) < 5)
                 {

@@ -128,13 +128,13 @@ namespace Avatar_Jetpack
         #region Jet Pack Sounds
 
            //lets make a class that will be the class that will hold the sound tag and InUse bool
-        private class EnemyBoatEngineSound
+        private class EnemyJetPackSound
         {
             public SoundEffectInstance Instance;
             public bool InUse;
           
 
-            public EnemyBoatEngineSound(SoundEffectInstance instance)
+            public EnemyJetPackSound(SoundEffectInstance instance)
             {
                 this.Instance = instance;
                 this.InUse = false;
@@ -143,7 +143,7 @@ namespace Avatar_Jetpack
     
        SoundEffect JetPackSound;
        public SoundEffectInstance PlayerInstance;
-       List<EnemyBoatEngineSound> EnemyInstances;
+       List<EnemyJetPackSound> EnemyInstances;
 
 
 
@@ -156,10 +156,10 @@ namespace Avatar_Jetpack
 
             // Three pooled instances cap enemy engine sounds at three at once; more enemies with
             // jetpacks on get no engine sound.
-            EnemyInstances = new List<EnemyBoatEngineSound>();
-            EnemyInstances.Add(new EnemyBoatEngineSound(JetPackSound.CreateInstance()));
-            EnemyInstances.Add(new EnemyBoatEngineSound(JetPackSound.CreateInstance()));
-            EnemyInstances.Add(new EnemyBoatEngineSound(JetPackSound.CreateInstance()));
+            EnemyInstances = new List<EnemyJetPackSound>();
+            EnemyInstances.Add(new EnemyJetPackSound(JetPackSound.CreateInstance()));
+            EnemyInstances.Add(new EnemyJetPackSound(JetPackSound.CreateInstance()));
+            EnemyInstances.Add(new EnemyJetPackSound(JetPackSound.CreateInstance()));
         }
 
 
@@ -559,14 +559,14 @@ namespace Avatar_Jetpack
         private void LoadLoops(ContentManager Content)
         {
             SoundLoops = new List<SoundEffectInstance>();
-            SoundEffect loop0 = Content.Load<SoundEffect>("Sounds/Ocean Sound");
-            SoundLoops.Add(loop0.CreateInstance());
+            SoundEffect loopSound = Content.Load<SoundEffect>("Sounds/Ocean Sound");
+            SoundLoops.Add(loopSound.CreateInstance());
 
-            loop0 = Content.Load<SoundEffect>("Sounds/Top of the Mountain");
-            SoundLoops.Add(loop0.CreateInstance());
+            loopSound = Content.Load<SoundEffect>("Sounds/Top of the Mountain");
+            SoundLoops.Add(loopSound.CreateInstance());
 
-            loop0 = Content.Load<SoundEffect>("Sounds/Forest Sound");
-            SoundLoops.Add(loop0.CreateInstance());
+            loopSound = Content.Load<SoundEffect>("Sounds/Forest Sound");
+            SoundLoops.Add(loopSound.CreateInstance());
 
             // All loops repeat, so the fader alone decides which one is heard.
             for (int i = 0; i < SoundLoops.Count; i++)
@@ -575,9 +575,9 @@ namespace Avatar_Jetpack
             }
         }
 
-        private void FadeInstance(SoundLoopType nextSong)
+        private void FadeInstance(SoundLoopType nextLoop)
         {
-            NextInstanceToPlay = nextSong;
+            NextInstanceToPlay = nextLoop;
             SoundLoopFading = true;
             InstanceChanged = false;
         }

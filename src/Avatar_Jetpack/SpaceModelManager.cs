@@ -42,12 +42,12 @@ namespace Avatar_Jetpack
 
             List<BoundingBox> Boxes = new List<BoundingBox>(vertexGrid.Bounds);
 
-            List<BoundingBS> Balls = new List<BoundingBS>();
+            List<BoundingBS> BSs = new List<BoundingBS>();
             List<BoundingSphere> Spheres = new List<BoundingSphere>();
 
             // Only boxes are given to the collision manager. The world bounds run from -10 up to
             // 512 by 500 by 512.
-            cManager = new CollisionManager(new BoundingBox(new Vector3(-10f, -10f, -10f), new Vector3(512, 500, 512)), Balls, Boxes, Spheres);
+            cManager = new CollisionManager(new BoundingBox(new Vector3(-10f, -10f, -10f), new Vector3(512, 500, 512)), BSs, Boxes, Spheres);
         }
 
 

@@ -43,14 +43,14 @@ namespace Avatar_Jetpack
             effect = E.Clone();
             //Load textures
             rockTexture = Content.Load<Texture2D>("Terrain/rock");
-            Texture2D temp;
+            Texture2D heightMap;
 
             // MapType picks the height map and the four ground textures. Any value outside 0..3
             // falls back to the same set as 0.
             switch (MapType)
             {
                 case 0:
-                    temp = Content.Load<Texture2D>("Terrain/CraterIsland2");
+                    heightMap = Content.Load<Texture2D>("Terrain/CraterIsland2");
 
                     grassTexture = Content.Load<Texture2D>("Terrain/newGrass");
                     sandTexture = Content.Load<Texture2D>("Terrain/newSand");
@@ -59,7 +59,7 @@ namespace Avatar_Jetpack
 
                     break;
                 case 1:
-                    temp = Content.Load<Texture2D>("Terrain/Archipelago");
+                    heightMap = Content.Load<Texture2D>("Terrain/Archipelago");
 
                     grassTexture = Content.Load<Texture2D>("Terrain/LavaGrass");
                     sandTexture = Content.Load<Texture2D>("Terrain/LavaSand");
@@ -69,7 +69,7 @@ namespace Avatar_Jetpack
                     break;
 
                 case 2:
-                    temp = Content.Load<Texture2D>("Terrain/Flat");
+                    heightMap = Content.Load<Texture2D>("Terrain/Flat");
                     rockTexture = Content.Load<Texture2D>("Terrain/rock");
                     grassTexture = Content.Load<Texture2D>("Terrain/newGrass");
                     sandTexture = Content.Load<Texture2D>("Terrain/newSand");
@@ -77,7 +77,7 @@ namespace Avatar_Jetpack
                     break;
 
                 case 3:
-                    temp = Content.Load<Texture2D>("Terrain/Flat");
+                    heightMap = Content.Load<Texture2D>("Terrain/Flat");
                     rockTexture = Content.Load<Texture2D>("Terrain/rock");
                     grassTexture = Content.Load<Texture2D>("Terrain/newGrass");
                     sandTexture = Content.Load<Texture2D>("Terrain/newSand");
@@ -85,7 +85,7 @@ namespace Avatar_Jetpack
                     break;
 
                 default:
-                    temp = Content.Load<Texture2D>("Terrain/CraterIsland2");
+                    heightMap = Content.Load<Texture2D>("Terrain/CraterIsland2");
 
                     grassTexture = Content.Load<Texture2D>("Terrain/newGrass");
                     rockTexture = Content.Load<Texture2D>("Terrain/rock");
@@ -99,7 +99,7 @@ namespace Avatar_Jetpack
 
 
             //Setup vertex and index buffers
-            LoadHeightData(temp);
+            LoadHeightData(heightMap);
 
             //Setup the buffers and textures, the terrain effect etc.
             VertexMultitextured[] vertices = SetUpTerrainVertices();

@@ -67,7 +67,7 @@ namespace Avatar_Jetpack
             Balloons = new List<BoundingSphere>();
             box = new TrackerBox(GlobalModelLibrary.TrackerBox, GlobalModelLibrary.TrackerArrow);
 
-            // BowBonesToWorldSpace indexes these lists up to AvatarRenderer.BoneCount, so they
+            // BonesToWorldSpace indexes these lists up to AvatarRenderer.BoneCount, so they
             // must hold at least that many entries.
             for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
@@ -76,8 +76,8 @@ namespace Avatar_Jetpack
                 TopBones.Add(i);
             }
             //Add lower bodies bones
-            BottomBones = (FindInfluencedBones(AvatarBone.LeftHip, Rando.ParentBones));
-            BottomBones.AddRange(FindInfluencedBones(AvatarBone.RightHip, Rando.ParentBones));
+            BottomBones = (FindInfluencedBones(AvatarBone.HipLeft, Rando.ParentBones));
+            BottomBones.AddRange(FindInfluencedBones(AvatarBone.HipRight, Rando.ParentBones));
 
             // Applied left to right: scale, then turn a quarter turn about Y, then offset.
             JetPackMatrix = Matrix.CreateScale(JetPackScale) * Matrix.CreateRotationY(JetPackRotation) * Matrix.CreateTranslation(JetPackOffset);
@@ -179,7 +179,7 @@ namespace Avatar_Jetpack
 
             if (Rando.IsLoaded)
             {
-                BowBonesToWorldSpace(Rando, BonesToDraw, BonesTransformedToWorldSpace);
+                BonesToWorldSpace(Rando, BonesToDraw, BonesTransformedToWorldSpace);
             }
 
             // The jetpack follows the world transform of bone 5. The smoke is emitted half a unit
@@ -272,8 +272,8 @@ namespace Avatar_Jetpack
                             {
                                 // The next shot comes after 60 to 109 updates.
                                 FireCount = rand.Next(50) + 60;
-                                Vector3 Direction1 = LookingDirection + GetRandoOffset();
-                                MainGame.weaponManager.FireMonoRocket(ref RandoPos, ref Direction1, 69);
+                                Vector3 AimDirection = LookingDirection + GetRandoOffset();
+                                MainGame.weaponManager.FireMonoRocket(ref RandoPos, ref AimDirection, 69);
                             }
                         }
                     }
@@ -384,11 +384,11 @@ namespace Avatar_Jetpack
         /// A parent's world matrix is read from boneToUpdate, so parents must come before their
         /// children in bone order. Root bones use renderer.World.
         /// </summary>
-        private static void BowBonesToWorldSpace(AvatarRenderer renderer, List<Matrix> TransformsToUpdate, List<Matrix> boneToUpdate)
+        private static void BonesToWorldSpace(AvatarRenderer renderer, List<Matrix> localTransforms, List<Matrix> boneToUpdate)
         {
 
             IList<Matrix> bindPose = renderer.BindPose;
-            IList<Matrix> finalPose = TransformsToUpdate;
+            IList<Matrix> finalPose = localTransforms;
             IList<int> parentBones = renderer.ParentBones;
             // Instance all bones.
             for (int bone = 0; bone < AvatarRenderer.BoneCount; bone++)

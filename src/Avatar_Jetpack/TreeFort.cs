@@ -102,24 +102,24 @@ namespace Avatar_Jetpack
 
             // Extra shift for the second level's volumes only: with the 70 lift the net rise is 54
             // units, and the model itself is not shifted by this.
-            Vector3 Vector2dPos = new Vector3(0, -16, 0);
+            Vector3 SecondLevelOffset = new Vector3(0, -16, 0);
 
-            #region 2DStuff
+            #region SecondLevelStuff
             List<BoundingBS> cBSs2 = new List<BoundingBS>();
             // Same platform layout as the lower level, but several slab tops are a little higher
             // so the upper floors are thicker.
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-9.050068f, -1.299985f, -44.50001f) * S + World2.Translation + Vector2dPos, new Vector3(7.549971f, 0.6000149f, -28.00001f) * S + World2.Translation + Vector2dPos), new BoundingSphere(new Vector3(-0.7000668f, -0.3499849f, -36.2f) * S + World2.Translation + Vector2dPos, 8.4f * S)));
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(26.0002f, 35.94976f, -26.15062f) * S + World2.Translation + Vector2dPos, new Vector3(39.75024f, 37.84976f, -12.15062f) * S + World2.Translation + Vector2dPos), new BoundingSphere(new Vector3(32.75025f, 37.54973f, -19.15049f) * S + World2.Translation+ Vector2dPos, 6.95001f * S)));
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(29.20013f, 29.1997f, 13.99959f) * S + World2.Translation+ Vector2dPos, new Vector3(41.20016f, 32.1f, 25.8996f) * S + World2.Translation+ Vector2dPos), new BoundingSphere(new Vector3(35.20004f, 30.1997f, 19.84958f) * S + World2.Translation+ Vector2dPos, 6.039994f * S)));
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-7.999987f, 25.79978f, 29.54968f) * S + World2.Translation+ Vector2dPos, new Vector3(6.400055f, 27.7978f, 44.34969f) * S + World2.Translation+ Vector2dPos), new BoundingSphere(new Vector3(-0.8999748f, 27.29976f, 36.99957f) * S + World2.Translation+ Vector2dPos, 7.340003f * S)));
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-39.50013f, 15.74993f, 12.04965f) * S + World2.Translation+ Vector2dPos, new Vector3(-24.20008f, 17.34993f, 27.14965f) * S + World2.Translation+ Vector2dPos), new BoundingSphere(new Vector3(-31.7501f, 16.64992f, 19.64964f) * S + World2.Translation+ Vector2dPos, 7.599999f * S)));
-            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-41.1001f, 7.749934f, -24.55031f) * S + World2.Translation+ Vector2dPos, new Vector3(-26.75006f, 9.749934f, -10.20031f) * S + World2.Translation+ Vector2dPos), new BoundingSphere(new Vector3(-33.85007f, 8.949939f, -17.35025f) * S + World2.Translation+ Vector2dPos, 7.220057f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-9.050068f, -1.299985f, -44.50001f) * S + World2.Translation + SecondLevelOffset, new Vector3(7.549971f, 0.6000149f, -28.00001f) * S + World2.Translation + SecondLevelOffset), new BoundingSphere(new Vector3(-0.7000668f, -0.3499849f, -36.2f) * S + World2.Translation + SecondLevelOffset, 8.4f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(26.0002f, 35.94976f, -26.15062f) * S + World2.Translation + SecondLevelOffset, new Vector3(39.75024f, 37.84976f, -12.15062f) * S + World2.Translation + SecondLevelOffset), new BoundingSphere(new Vector3(32.75025f, 37.54973f, -19.15049f) * S + World2.Translation+ SecondLevelOffset, 6.95001f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(29.20013f, 29.1997f, 13.99959f) * S + World2.Translation+ SecondLevelOffset, new Vector3(41.20016f, 32.1f, 25.8996f) * S + World2.Translation+ SecondLevelOffset), new BoundingSphere(new Vector3(35.20004f, 30.1997f, 19.84958f) * S + World2.Translation+ SecondLevelOffset, 6.039994f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-7.999987f, 25.79978f, 29.54968f) * S + World2.Translation+ SecondLevelOffset, new Vector3(6.400055f, 27.7978f, 44.34969f) * S + World2.Translation+ SecondLevelOffset), new BoundingSphere(new Vector3(-0.8999748f, 27.29976f, 36.99957f) * S + World2.Translation+ SecondLevelOffset, 7.340003f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-39.50013f, 15.74993f, 12.04965f) * S + World2.Translation+ SecondLevelOffset, new Vector3(-24.20008f, 17.34993f, 27.14965f) * S + World2.Translation+ SecondLevelOffset), new BoundingSphere(new Vector3(-31.7501f, 16.64992f, 19.64964f) * S + World2.Translation+ SecondLevelOffset, 7.599999f * S)));
+            cBSs2.Add(new BoundingBS(new BoundingBox(new Vector3(-41.1001f, 7.749934f, -24.55031f) * S + World2.Translation+ SecondLevelOffset, new Vector3(-26.75006f, 9.749934f, -10.20031f) * S + World2.Translation+ SecondLevelOffset), new BoundingSphere(new Vector3(-33.85007f, 8.949939f, -17.35025f) * S + World2.Translation+ SecondLevelOffset, 7.220057f * S)));
               
             // Left empty, so the upper level has slab-and-sphere volumes only and no posts.
             List<BoundingBox> cBoxes2 = new List<BoundingBox>();
             
-            #region ForOnlyFor3d?
-            BoundingBox cBox22 = new BoundingBox(new Vector3(-44.05005f, -50.84996f, -45.09987f) * S + World2.Translation + Vector2dPos, new Vector3(44.34995f, 41.75003f, 46.30013f) * S + World2.Translation + Vector2dPos);
+            #region SecondLevelBounds
+            BoundingBox cBox2 = new BoundingBox(new Vector3(-44.05005f, -50.84996f, -45.09987f) * S + World2.Translation + SecondLevelOffset, new Vector3(44.34995f, 41.75003f, 46.30013f) * S + World2.Translation + SecondLevelOffset);
             #endregion
 
             List<BoundingSphere> cSpheres2 = new List<BoundingSphere>();
@@ -136,7 +136,7 @@ namespace Avatar_Jetpack
             #endregion
 
             // cManager2 is built here but UpdateCollsion checks only cManager.
-            cManager2 = new CollisionManager(cBox22, cBSs2, cBoxes2, cSpheres2);
+            cManager2 = new CollisionManager(cBox2, cBSs2, cBoxes2, cSpheres2);
             
         }
 

@@ -38,16 +38,16 @@ namespace BalloonRace
         
         public void Update(Avatar_Jetpack.AvatarCamera Cam)
         {
-            // An identity world matrix means Position is used as a world point. temp.Z is the
+            // An identity world matrix means Position is used as a world point. projected.Z is the
             // depth in the range 0 to 1.
-            Vector3 temp = device.Viewport.Project(Position, Cam.Projection, Cam.View, Matrix.Identity);
+            Vector3 projected = device.Viewport.Project(Position, Cam.Projection, Cam.View, Matrix.Identity);
 
             // Depth 0.999 gives 0.001 × 800 = 0.8. Depth 1 or more gives 0 or less, which both
             // Draw methods skip.
-            Scale = (1 - temp.Z) * InitialScale;
+            Scale = (1 - projected.Z) * InitialScale;
 
-            DrawPosition.X = temp.X;
-            DrawPosition.Y = temp.Y;
+            DrawPosition.X = projected.X;
+            DrawPosition.Y = projected.Y;
         }
         public void Update(Avatar_Jetpack.AvatarCamera Cam, Vector3 Position)
         {

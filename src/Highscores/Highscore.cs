@@ -47,18 +47,18 @@ namespace Highscores
                     return false;
 
                 // Decode
-                string[] t = str.Split(';');
+                string[] parts = str.Split(';');
                 // Exactly four fields are required; any other count is rejected without touching
                 // the fields.
-                if (t.Length != 4)
+                if (parts.Length != 4)
                     return false;
 
                 // Fields are assigned one by one, so a parse failure on Score leaves When and
                 // Gamer already overwritten.
-                When = new DateTime(long.Parse(t[0]));
-                Gamer = t[1];
-                Score = int.Parse(t[2]);
-                Message = t[3];
+                When = new DateTime(long.Parse(parts[0]));
+                Gamer = parts[1];
+                Score = int.Parse(parts[2]);
+                Message = parts[3];
                 return true;
             }
             catch (Exception ex)
