@@ -36,7 +36,7 @@ namespace Avatar_Jetpack
         /// <summary>
         /// Loads graphics content for this screen. This uses the shared ContentManager
         /// provided by the Game class, so the content will remain loaded forever.
-        /// Whenever a subsequent MatchScreen tries to load this same content,
+        /// Whenever a subsequent screen tries to load this same content,
         /// it will just get back another reference to the already loaded data.
         /// </summary>
         public override void LoadContent(ContentManager Content)
@@ -83,7 +83,7 @@ namespace Avatar_Jetpack
         }
 
         /// <summary>
-        /// Allows the match to run logic such as updating the world,
+        /// Allows the screen to run logic such as updating the world,
         /// checking for collisions, gathering input, and playing audio.
         /// </summary>
         public override void Update(GameTime gameTime)
@@ -180,7 +180,7 @@ namespace Avatar_Jetpack
         }
 
         /// <summary>
-        /// Draws the match.
+        /// Draws the screen.
         /// </summary>
         public override void Draw(GameTime gameTime, ref SpriteBatch Sprite)
         {
